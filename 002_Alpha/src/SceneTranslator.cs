@@ -1,0 +1,20 @@
+using Alpha;
+using UnityEngine;
+
+public class SceneTranslator
+{
+    public AsyncOperation SceneLoading;
+    public GameObject OldScene;
+    public GameObject NewScene;
+    public bool OperationCompete;
+
+    /// <summary>
+    /// Overrides must call this once their animation ends, or the switch never completes.
+    /// </summary>
+    public virtual void AnimateTranslation()
+    {
+        GameObject.Destroy(OldScene);
+        SceneLoading = null;
+        OperationCompete = true;
+    }
+}
