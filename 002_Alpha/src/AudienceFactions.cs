@@ -2,6 +2,7 @@ using UnityEngine;
 using TouchScript.Gestures;
 using global::Alpha;
 using System;
+using Action = System.Action;
 
 /// <summary>
 /// The audience grid, three factions per row. The free build shows three factions plus a
@@ -176,7 +177,7 @@ public class AudienceFactions : KGUI {
             AchievementProgress.IncreaseBy(Player.RealPlayer.Achievements.FindAchievement("AllGold"), 1);
 
         if (allUnknown)
-            SceneController.Instance.DialogsPool.ShowDialog(RevolutionDialog.Show(isWarning: true, reason: RevolutionReason.AllJailed));
+            SceneController.Instance.DialogsPool.ShowDialog(RevolutionDialog.Show(playSfx: true, reason: RevolutionReason.AllJailed));
 
         // The warning music stops only when no faction has an active disorder.
         if (!hasActiveDisorder && Gameplay.Instance.Bgm == Gameplay.BGM.Warning)

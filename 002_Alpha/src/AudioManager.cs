@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Alpha.Player;
+using static Alpha.Player;
 
 /// <summary>
 /// Owns three AudioSources indexed by (int)AudioType, so Music, Sfx and Voice must map to 0..2.
@@ -158,7 +158,7 @@ public class AudioManager : MonoBehaviour
 	/** 
 	 * Загружает аудиоклип из ресурсов или возвращает клип из кэша
 	 */ 
-	public AudioClip GetAudioClip(string name, bool cache)
+	public AudioClip GetAudioClip(string name, bool cache = false)
 	{
 		AudioClip ret = null;
 		_cache.TryGetValue(name, out ret);
@@ -197,9 +197,9 @@ public class AudioManager : MonoBehaviour
 	/**
 	 * Проигрывание звукового эффекта
 	 */
-	public void PlaySfx(AudioClip clip) {
+	public void PlaySfx(AudioClip clip, float volume = 1f) {
 		if (clip != null) {
-			_sources[(int)AudioType.Sfx].PlayOneShot(clip);
+			_sources[(int)AudioType.Sfx].PlayOneShot(clip, volume);
 		}
 	}
 

@@ -3,6 +3,7 @@ using TouchScript.Gestures;
 using UnityEngine;
 
 using global::Alpha;
+using Action = System.Action;
 
 /// <summary>
 /// The advisor button. With advisors left, a press asks to use one. Otherwise it opens the purchase

@@ -67,7 +67,7 @@ public class FactionButton:KIconButton
 				NormalColor = Palette.Red;
 				// Warning music starts only from maintenance music, so a tile that is already
 				// warning does not restart it.
-				if (Gameplay.Instance.Bgm == GameplayMusics.Maintenance)
+				if (Gameplay.Instance.Bgm == Gameplay.BGM.Default)
 					Gameplay.Instance.PlayWarningMusic();
 			}
 			else

@@ -64,7 +64,7 @@ public class FactionReport:RectMesh
 	{
 	}
 
-	public virtual void Create(Faction faction, Color color, bool isPassion)
+	public virtual void Create(Faction faction, Color color, bool isPassion = false)
 	{
 		_faction = faction;
 

@@ -32,7 +32,7 @@ public class FriendControl:KSprite
         _avatar.transform.parent = transform;
         _avatar.transform.localPosition = new Vector3(Size.x * -0.5f - 8, 17, -1);
         // avatar must not be null. The sprite uses the whole texture with a centred pivot.
-        _avatar.sprite = Sprite.Create(avatar, new Rect(0, 0, avatar.width,avatar.height), new Vector2(0.5f,0.5f));
+        _avatar.sprite = UnityEngine.Sprite.Create(avatar, new Rect(0, 0, avatar.width,avatar.height), new Vector2(0.5f,0.5f));
 
         _icon = new GameObject("Icon").AddComponent<KSprite>();
         _icon.transform.parent = transform;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Alpha;
 using Alpha.Bindings;
-using Alpha.Drawing;
 
 using UnityEngine;
 

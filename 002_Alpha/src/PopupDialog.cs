@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using TouchScript.Gestures;
 using TouchScript.Layers;
+using Action = System.Action;
 
 public class FullVersionDialog : Dialog {
 

@@ -4,6 +4,7 @@ using TouchScript.Gestures;
 
 using Alpha;
 using Alpha.WorldLibrary;
+using Action = System.Action;
 
 public class QuestControl : KGUI
 {

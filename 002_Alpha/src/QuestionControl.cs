@@ -4,6 +4,7 @@ using UnityEngine;
 
 using Alpha;
 using Alpha.Bindings;
+using Action = System.Action;
 
 /// <summary>
 /// The question control contains header, text and that buttons that are getting appear on the window.
@@ -389,7 +390,7 @@ public class QuestionControl : KText
 		{
 			var faction = _target as Faction;
 			if (faction != null)
-				Bindings.Flurry.LogEvent("Gameplay_Decision", faction.KeyName, "Yes");
+				Alpha.Bindings.Flurry.LogEvent("Gameplay_Decision", faction.KeyName, "Yes");
 
 			Player.RealPlayer.YesAnswers++;
 		}
@@ -413,7 +414,7 @@ public class QuestionControl : KText
 		{
 			var faction = _target as Faction;
 			if (faction != null)
-				Bindings.Flurry.LogEvent("Gameplay_Decision", faction.KeyName, "No");
+				Alpha.Bindings.Flurry.LogEvent("Gameplay_Decision", faction.KeyName, "No");
 
 			Player.RealPlayer.NoAnswers++;
 		}

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Alpha;
+using Action = System.Action;
 
 /// <summary>
 /// Confirmation popup asking the player to rate the app. The button opens the store review page;
@@ -229,7 +230,7 @@ public class RateItDialog : Dialog {
 	
 	private void Close(object sender, EventArgs e) {
 		if (!_flurry_logged) {
-			Bindings.Flurry.LogEvent("RateIt", new string[] { "Result", "Canceled" });
+			Alpha.Bindings.Flurry.LogEvent("RateIt", new string[] { "Result", "Canceled" });
 		}
 					
 		AnimateOut();

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Alpha.Bindings;
+using Action = System.Action;
 
 public class ReportControl : KGUI
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Alpha;
 using Alpha.Bindings;
+using Action = System.Action;
 
 /// <summary>
 /// Bottom block of the results screen: a share row of social buttons above a row with Menu and

@@ -6,6 +6,7 @@ using UnityEngine;
 using Alpha;
 using TouchScript.Gestures;
 using TouchScript.Layers;
+using Action = System.Action;
 
 /// <summary>
 /// Revolution notice. Load counts the achievement and the revolution. The dialog closes itself

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Alpha;
-using Alpha.Player;
+using static Alpha.Player;
 using SmartLocalization;
 using TouchScript.Layers;
 using UnityEngine;
+using Action = System.Action;
 
 /// <summary>
 /// Settings popup with language choice (Russian or English), sound effects and music mute toggles,

@@ -1,6 +1,6 @@
 using Alpha;
 using Alpha.Bindings;
-using Alpha.Player;
+using static Alpha.Player;
 using UnityEngine;
 
 public static class TWController 

@@ -5,6 +5,7 @@ using UnityEngine;
 using TouchScript.Gestures;
 
 using Alpha;
+using Action = System.Action;
 
 /// <summary>
 /// Speech bubble whose sliced sprite is sized around a content control. Built with a collider, a

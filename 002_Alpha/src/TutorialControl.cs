@@ -4,6 +4,7 @@ using TouchScript.Gestures;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Action = System.Action;
 
 /// <summary>
 /// Lazily created singleton that shows queued steps one at a time. A step advances by itself after

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace WinNative
@@ -7,6 +8,11 @@ namespace WinNative
 	/// </summary>
 	public static class Notifications
 	{
+		/// <summary>
+		/// Names of the toasts made and not yet removed; a plain toast has no name (null).
+		/// </summary>
+		private static readonly List<string> _notifications = new List<string>();
+
 		/// <summary>
 		/// Create toast notification and packs it to the message centre.
 		/// After the user swipes this notification away, it is released to
@@ -18,6 +24,7 @@ namespace WinNative
 		public static void Toast(string title, string content, bool silent = false)
 		{
 			// The silent flag has no effect on the log line.
+			_notifications.Add(null);
 			Debug.Log(string.Format("[WINDOWS PHONE NOTIFICATION]: {0}: {1}", title, content));
 		}
 
@@ -30,6 +37,7 @@ namespace WinNative
 		public static void Toast(string title, string content, string img)
 		{
 			// The image url is never logged, so output matches the plain Toast overload.
+			_notifications.Add(null);
 			Debug.Log(string.Format("[WINDOWS PHONE NOTIFICATION]: {0}: {1}", title, content));
 		}
 		
@@ -44,7 +52,8 @@ namespace WinNative
 		public static void ScheduledToast(string name, uint minutesToToast, string title, string content, bool silent = false)
 		{
 			// Logs at call time and never fires later; name and minutesToToast are not logged, so
-			// scheduled tasks cannot be told apart in the log.
+			// scheduled tasks cannot be told apart in the log. The name is kept for RemoveToast.
+			_notifications.Add(name);
 			Debug.Log(string.Format("[WINDOWS PHONE NOTIFICATION TASK]: {0}: {1}", title, content));
 		}
 
@@ -53,7 +62,7 @@ namespace WinNative
 		/// </summary>
 		public static void ClearNotifications()
 		{
-			// Nothing is tracked, so there is nothing to remove.
+			_notifications.Clear();
 			Debug.Log("[WINDOWS PHONE NOTIFICATION]: All notifications was canceled!");
 		}
 
@@ -63,7 +72,8 @@ namespace WinNative
 		/// <param name="name">Notification name.</param>
 		public static void RemoveToast(string name)
 		{
-			// Only the name is logged; no stored notification is looked up.
+			// Plain toasts have no name, so only scheduled toasts are removed here.
+			_notifications.RemoveAll(n => n == name);
 			Debug.Log(string.Format("[WINDOWS PHONE NOTIFICATION]: \"{0}\" notifications was canceled!", name));
 		}
 
@@ -72,9 +82,8 @@ namespace WinNative
 		/// </summary>
 		public static int NotificationsCount()
 		{
-			// Always zero, even after Toast or ScheduledToast calls, so code that branches on a
-			// positive count never takes that path.
-			return 0;
+			// Toasts and scheduled toasts made since the last clearing, less those removed by name.
+			return _notifications.Count;
 		}
 	}
 }

@@ -1,0 +1,4 @@
+namespace Alpha.Adware
+{
+	public delegate void AdInterstitialCallback(object sender, AdInterstitialCallbackArgs e);
+}

@@ -1,0 +1,9 @@
+namespace Alpha.Bindings.InAppPurchase
+{
+	public enum InAppPurchaseResult
+	{
+		Succeeded,
+		Failed,
+		Cancelled
+	}
+}

@@ -1,0 +1,4 @@
+namespace Alpha.Bindings.InAppPurchase
+{
+	public delegate void PurchaseProductCallback(InAppPurchaseArgs e);
+}

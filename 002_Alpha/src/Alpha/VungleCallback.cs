@@ -1,0 +1,4 @@
+namespace Alpha
+{
+	public delegate void VungleCallback(VungleCallbackResult result);
+}

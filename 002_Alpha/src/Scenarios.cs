@@ -1,0 +1,7 @@
+/// <summary>
+/// Scripted openings of a game.
+/// </summary>
+public enum Scenarios
+{
+    StartWithWar
+}

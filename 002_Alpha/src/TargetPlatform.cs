@@ -1,0 +1,9 @@
+/// <summary>
+/// The platform a build is made for, stored in AssemblySettings.
+/// </summary>
+public enum TargetPlatform
+{
+	iOS,
+	Android,
+	WindowsPhone
+}

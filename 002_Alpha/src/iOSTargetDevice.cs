@@ -1,0 +1,9 @@
+/// <summary>
+/// The iOS devices a build runs on, stored in AssemblySettings.
+/// </summary>
+public enum iOSTargetDevice
+{
+	iPhoneOnly,
+	iPadOnly,
+	iPhoneAndiPad
+}

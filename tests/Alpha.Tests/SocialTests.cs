@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using Alpha;
+using Alpha.Bindings.InAppPurchase;
+using ChartboostSDK;
+using Facebook;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rules under the social, ad and billing jobs, run over the stand-ins of the outside services.
+/// </summary>
+public class SocialTests : IDisposable
+{
+    private readonly string _dir = Path.Combine(Path.GetTempPath(), "alpha-social-" + Guid.NewGuid().ToString("N"));
+
+    public SocialTests()
+    {
+        Directory.CreateDirectory(_dir);
+        EngineHost.DataPath = _dir;
+        // The Host copies the game's Resources folder beside the binaries.
+        EngineHost.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(_dir, true);
+    }
+
+    private static Player Load()
+    {
+        Player.RealPlayer = new Player();
+        Player.RealPlayer.LoadFromFile();
+        return Player.RealPlayer;
+    }
+
+    [Fact]
+    public void StoreAnswersUnpaidUnlessTheTestPays()
+    {
+        InAppPurchase.AndroidAppPublicKey = "key";
+        InAppPurchase.Instance.Init();
+        InAppProduct product = new InAppProduct("test.iap.money");
+        InAppPurchaseArgs answer = null;
+        InAppProduct[] found = null;
+
+        InAppPurchase.Instance.RequestProductInfo(new[] { product }, (products, e) => { found = products; answer = e; });
+        Assert.Null(found);
+        Assert.Equal(InAppPurchaseResult.Failed, answer.Result);
+
+        InAppPurchase.Instance.PurchaseProduct(product, e => answer = e);
+        Assert.Equal(InAppPurchaseResult.Failed, answer.Result);
+
+        GoogleIAB.TestPayForNextPurchase(product.ProductId);
+        InAppPurchase.Instance.PurchaseProduct(product, e => answer = e);
+        Assert.Equal(InAppPurchaseResult.Succeeded, answer.Result);
+
+        // One payment buys once.
+        InAppPurchase.Instance.PurchaseProduct(product, e => answer = e);
+        Assert.Equal(InAppPurchaseResult.Failed, answer.Result);
+    }
+
+    [Fact]
+    public void WatchedVideoReachesTheCallback()
+    {
+        Vungle.Instance.Init("app");
+        // Start links the object's name to the Java side, which reports back to it.
+        EngineHost.Frame();
+        Assert.True(Vungle.Instance.IsCachedAdAvailable);
+
+        VungleCallbackResult result = null;
+        AdHelper.ShowVungleAd(r => result = r);
+        Assert.Equal(VungleCallbackState.Done, result.State);
+        Assert.True(result.IsWatched);
+    }
+
+    [Fact]
+    public void StagedInterstitialIsShownOnceInNineToFifteenStages()
+    {
+        Alpha.Bindings.Chartboost.Init();
+        int shown = 0;
+        Action<CBLocation> count = location => shown++;
+        ChartboostSDK.Chartboost.didDisplayInterstitial += count;
+        try
+        {
+            // Runs up to a shown ad, whatever stages earlier tests left.
+            for (int i = 0; i < 15 && shown == 0; i++)
+                AdHelper.ShowStagedInterstitial();
+            Assert.Equal(1, shown);
+
+            for (int i = 0; i < 8; i++)
+                AdHelper.ShowStagedInterstitial(1f);
+            Assert.Equal(1, shown);
+            for (int i = 8; i < 15; i++)
+                AdHelper.ShowStagedInterstitial(1);
+            Assert.Equal(2, shown);
+        }
+        finally
+        {
+            ChartboostSDK.Chartboost.didDisplayInterstitial -= count;
+        }
+    }
+
+    [Fact]
+    public void SessionsWithoutDonateCountOncePerSessionInThePlayersFile()
+    {
+        Load();
+        Assert.Equal(1, AdHelper.SessionsWithoutDonate);
+        Assert.Equal(1, AdHelper.SessionsWithoutDonate);
+        Player.RealPlayer.SaveToFile(null, true);
+
+        Load();
+        Assert.Equal(2, AdHelper.SessionsWithoutDonate);
+
+        AdHelper.ResetSessionsWithoutDonate();
+        Assert.Equal(0, AdHelper.SessionsWithoutDonate);
+    }
+
+    [Fact]
+    public void LoggedInPlayersScoreMakesTheLeaderAndLogoutForgetsIt()
+    {
+        FBHelper.Enabled = true;
+        FBHelper.Init();
+        FBHelper.Login(null);
+        Assert.True(FB.IsLoggedIn);
+
+        FBController.SelfUserData.Score = 12;
+        FBController.SubmitUserScore();
+        FBController.UpdateLeaderUserData();
+        Assert.Equal(12, FBController.LeaderUserData.Score);
+        Assert.NotNull(FBController.LeaderUserData.Picture);
+
+        FBHelper.Logout();
+        Assert.False(FB.IsLoggedIn);
+        Assert.Null(FBController.LeaderUserData);
+        FBController.UpdateLeaderUserData();
+        Assert.Null(FBController.LeaderUserData);
+    }
+}
