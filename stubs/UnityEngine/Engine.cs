@@ -114,7 +114,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Calls a script message by name; returns false when the component has no such method.
+		/// Calls a script message by name; returns false when the component has no such method. As
+		/// in the engine, an exception in a script is logged and the frame goes on.
 		/// </summary>
 		internal static bool Call(Component c, string name, object arg = null)
 		{
@@ -130,7 +131,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Debug.LogError(e.InnerException);
 			}
 			return true;
 		}
@@ -328,7 +329,18 @@ namespace UnityEngine
 					return;
 				}
 				IEnumerator top = co.Stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Debug.LogError(e);
+					co.Done = true;
+					return;
+				}
+				if (!more)
 				{
 					co.Stack.Pop();
 					if (co.Stack.Count == 0)
@@ -385,17 +397,7 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null)
 			{
-				List<GameObject> all = go.SelfAndDescendants().ToList();
-				foreach (GameObject g in all)
-				{
-					foreach (Component c in g._components.ToList())
-						DestroyComponent(c);
-				}
-				foreach (GameObject g in all)
-				{
-					g._destroyed = true;
-					_objects.Remove(g);
-				}
+				DestroyAll(go.SelfAndDescendants().ToList());
 				Transform parent = go.transform.parent;
 				if (!ReferenceEquals(parent, null))
 					parent._children.Remove(go.transform);
@@ -404,32 +406,55 @@ namespace UnityEngine
 			Component comp = obj as Component;
 			if (comp != null)
 			{
-				DestroyComponent(comp);
+				DestroyAll(new List<Component> { comp });
 				comp.gameObject._components.Remove(comp);
 				return;
 			}
 			obj._destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyAll(List<GameObject> all)
 		{
-			if (c._destroyed)
-				return;
-			if (c is MonoBehaviour m)
-				StopCoroutines(m, r => true);
-			bool awoken = c._awoken;
-			if (awoken && c is MonoBehaviour)
-				Call(c, "OnDestroy");
-			c._destroyed = true;
+			DestroyAll(ComponentsOf(all));
+			foreach (GameObject g in all)
+			{
+				g._destroyed = true;
+				_objects.Remove(g);
+			}
+		}
+
+		/// <summary>
+		/// OnDestroy runs on each while all of them still count as alive; then all equal null.
+		/// </summary>
+		static void DestroyAll(List<Component> components)
+		{
+			foreach (Component c in components)
+			{
+				if (c is MonoBehaviour m)
+				{
+					StopCoroutines(m, r => true);
+					if (m._awoken)
+						Call(m, "OnDestroy");
+				}
+			}
+			foreach (Component c in components)
+				c._destroyed = true;
+		}
+
+		static List<Component> ComponentsOf(List<GameObject> all)
+		{
+			return all.SelectMany(g => g._components.ToList()).Where(c => !c._destroyed).ToList();
 		}
 
 		#endregion
 
 		/// <summary>
-		/// Drops every object (no script runs) and clears the clock, so that a host can start again.
+		/// Destroys every object, as quitting does, and clears the clock, so that a host can start
+		/// again.
 		/// </summary>
 		internal static void Reset()
 		{
+			DestroyAll(_objects.ToList());
 			foreach (GameObject go in _objects)
 				go._destroyed = true;
 			_objects.Clear();

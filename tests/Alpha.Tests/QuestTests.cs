@@ -9,6 +9,7 @@ using Xunit;
 public class QuestTests : IDisposable
 {
     private readonly string _dir = Path.Combine(Path.GetTempPath(), "alpha-quests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _oldDir = UnityEngine.EngineHost.DataPath;
 
     public QuestTests()
     {
@@ -19,6 +20,7 @@ public class QuestTests : IDisposable
 
     public void Dispose()
     {
+        UnityEngine.EngineHost.DataPath = _oldDir;
         Directory.Delete(_dir, true);
     }
 
