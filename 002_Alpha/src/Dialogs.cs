@@ -88,6 +88,7 @@ public static class Dialogs {
 			InAppPurchase.Instance.PurchaseProduct(AssemblySettings.Instance.IAP_Advisor, args => {
 				if (args.Result == InAppPurchaseResult.Succeeded) {
 					Player.RealPlayer.Consul += PURCHASED_CONSULS;
+					AdHelper.ResetSessionsWithoutDonate();
 					Flurry.LogEvent("IAP_BuyAdvisor");
 				}
 				dialog.Close();

@@ -40,7 +40,9 @@ public static class Effects
         }
 
         // Every call restarts the tint towards dark red at 0.7 alpha over 0.3 s. The quad is built
-        // transparent, so this fades it in.
+        // transparent, so this fades it in. A fade-out still running is stopped first, or it
+        // would destroy the quad under the next dialog.
+        _camFadeTarget.StopAllActions();
         _camFadeTarget.RunAction(new ActionColorTo(new Color(0.3f, 0, 0, 0.7f), 0.3f));
     }
     

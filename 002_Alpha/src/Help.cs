@@ -215,6 +215,7 @@ public static class Help
             if (args.Result == Alpha.Bindings.InAppPurchase.InAppPurchaseResult.Succeeded)
             {
                 Player.RealPlayer.Money += PURCHASED_MONEY;
+                AdHelper.ResetSessionsWithoutDonate();
                 Alpha.Bindings.Flurry.LogEvent(AssemblySettings.Flurry_IAP_BuyMoney);
                 callBack(TryToPayResult.InAppBought);
             }
@@ -284,8 +285,9 @@ public static class Help
     }
 
     /// <summary>
-    /// Declares the achievements into the player's collection. Each one advances where the game
-    /// counts it, so none is tied to answer ids.
+    /// Declares the achievements into the player's collection, and the turns leaderboard that the
+    /// results screen updates. Each achievement advances where the game counts it, so none is tied
+    /// to answer ids.
     /// </summary>
     public static void LoadAchievements()
     {
@@ -310,6 +312,7 @@ public static class Help
         achievements.DeclareAchievement(new Achievement("Untouchable", 1, false, null));
         achievements.DeclareAchievement(new Achievement("Victory", 1, false, null));
         achievements.DeclareAchievement(new Achievement("XXX", 1, false, null));
+        Player.RealPlayer.Leaderboards.DeclareLeaderboard(new Leaderboard(AssemblySettings.Instance.LeaderboardID_Turns));
     }
 
     /// <summary>
