@@ -41,7 +41,8 @@ public class Disorder : Target
     public readonly Types? Aftermath;
 
     public Disorder(Faction faction, Types? type)
-        : base(FIRST_ID + (int)type.Value, type.Value.ToString(), "Disorder." + type.Value, type == Types.Revolution ? "Audio/SFX/event_protest" : "Audio/SFX/ui_faction_threat")
+        : base(FIRST_ID + (int)type.Value, type.Value.ToString(), "Disorder." + type.Value,
+            type == Types.Revolution ? "Audio/SFX/event_protest" : "Audio/SFX/ui_faction_threat")
     {
         Type = type.Value;
         ManualTrigger = Type == Types.Attempt;

@@ -1,12 +1,14 @@
 using System;
 using Alpha;
 using Alpha.Bindings.InAppPurchase;
+using Alpha.Tests;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game rules in Help and the model, called as the program calls them, on a new game whose
-/// Gameplay has woken (Awake resets the game) but not started.
+/// The game rules in Help and the model, called as the program calls them: on a new game whose
+/// Gameplay has woken (Awake resets the game) but not started, or, where a rule opens a screen, in
+/// the started game.
 /// </summary>
 public class RulesTests : IDisposable
 {
