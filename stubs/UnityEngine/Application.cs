@@ -64,11 +64,6 @@ namespace UnityEngine
 		{
 			get { return true; }
 		}
-
-		public float progress
-		{
-			get { return 1f; }
-		}
 	}
 
 	public static class Time
@@ -128,9 +123,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A web request; there is no network here, so it completes at once with an error.
+	/// A web request; there is no network here, so it completes at once with no text.
 	/// </summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public WWW(string url)
 		{
@@ -144,18 +139,9 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public string error
-		{
-			get { return "no network"; }
-		}
-
 		public string text
 		{
 			get { return ""; }
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }

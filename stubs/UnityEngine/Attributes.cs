@@ -42,9 +42,7 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
 		HideInHierarchy = 1,
-		HideInInspector = 2,
 		DontSaveInEditor = 4,
 		NotEditable = 8
 	}
@@ -70,7 +68,6 @@ namespace UnityEngine
 		MiddleCenter,
 		MiddleRight,
 		LowerLeft,
-		LowerCenter,
 		LowerRight
 	}
 
@@ -82,16 +79,11 @@ namespace UnityEngine
 
 	public enum FilterMode
 	{
-		Point,
-		Bilinear
+		Point
 	}
 
 	public enum ScreenOrientation
 	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight
+		Unknown
 	}
 }

@@ -46,11 +46,6 @@ namespace UnityEngine
 			return _gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return _gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			return _gameObject.GetComponents<T>();
@@ -84,14 +79,7 @@ namespace UnityEngine
 		/// </summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			var method = Engine.FindMethod(GetType(), methodName, value != null);
-			var routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
-			return Engine.StartCoroutine(this, routine, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public void StopCoroutine(IEnumerator routine)
@@ -100,16 +88,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// As in the engine, stops only coroutines that were started by the same name.
+		/// As in the engine, this stops only coroutines that were started by name, and none is.
 		/// </summary>
 		public void StopCoroutine(string methodName)
 		{
-			Engine.StopCoroutines(this, c => c.MethodName == methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, c => true);
 		}
 	}
 
@@ -117,18 +99,16 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour Owner;
 		internal readonly IEnumerator Routine;
-		internal readonly string MethodName;
 		internal readonly System.Collections.Generic.Stack<IEnumerator> Stack = new System.Collections.Generic.Stack<IEnumerator>();
 		internal object Waiting;
 		internal float WaitUntil;
 		internal int WaitFrame;
 		internal bool Done;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Owner = owner;
 			Routine = routine;
-			MethodName = methodName;
 			Stack.Push(routine);
 		}
 	}

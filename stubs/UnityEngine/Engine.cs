@@ -127,7 +127,7 @@ namespace UnityEngine
 			{
 				object result = m.Invoke(c, args);
 				if (result is IEnumerator routine && c is MonoBehaviour mb)
-					StartCoroutine(mb, routine, null);
+					StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -270,9 +270,9 @@ namespace UnityEngine
 
 		#region Coroutines
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine(owner, routine, methodName);
+			var co = new Coroutine(owner, routine);
 			_coroutines.Add(co);
 			Advance(co);
 			return co;

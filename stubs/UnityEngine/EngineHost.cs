@@ -38,11 +38,6 @@ namespace UnityEngine
 			get { return Engine.LiveObjects(); }
 		}
 
-		public static int FrameCount
-		{
-			get { return Engine.FrameCount; }
-		}
-
 		public static void Frame()
 		{
 			Engine.Frame(FixedStep);

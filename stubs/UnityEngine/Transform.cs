@@ -101,16 +101,6 @@ namespace UnityEngine
 			set { _localRotation = ReferenceEquals(_parent, null) ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public int childCount
-		{
-			get { return _children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return _children[index];
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return _children.ToArray().GetEnumerator();
