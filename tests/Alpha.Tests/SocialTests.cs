@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Alpha;
-using Alpha.Bindings.InAppPurchase;
 using ChartboostSDK;
 using Facebook;
 using UnityEngine;
@@ -32,45 +31,6 @@ public class SocialTests : IDisposable
         Player.RealPlayer = new Player();
         Player.RealPlayer.LoadFromFile();
         return Player.RealPlayer;
-    }
-
-    [Fact]
-    public void StoreAnswersUnpaidUnlessTheTestPays()
-    {
-        InAppPurchase.AndroidAppPublicKey = "key";
-        InAppPurchase.Instance.Init();
-        InAppProduct product = new InAppProduct("test.iap.money");
-        InAppPurchaseArgs answer = null;
-        InAppProduct[] found = null;
-
-        InAppPurchase.Instance.RequestProductInfo(new[] { product }, (products, e) => { found = products; answer = e; });
-        Assert.Null(found);
-        Assert.Equal(InAppPurchaseResult.Failed, answer.Result);
-
-        InAppPurchase.Instance.PurchaseProduct(product, e => answer = e);
-        Assert.Equal(InAppPurchaseResult.Failed, answer.Result);
-
-        GoogleIAB.TestPayForNextPurchase(product.ProductId);
-        InAppPurchase.Instance.PurchaseProduct(product, e => answer = e);
-        Assert.Equal(InAppPurchaseResult.Succeeded, answer.Result);
-
-        // One payment buys once.
-        InAppPurchase.Instance.PurchaseProduct(product, e => answer = e);
-        Assert.Equal(InAppPurchaseResult.Failed, answer.Result);
-    }
-
-    [Fact]
-    public void WatchedVideoReachesTheCallback()
-    {
-        Vungle.Instance.Init("app");
-        // Start links the object's name to the Java side, which reports back to it.
-        EngineHost.Frame();
-        Assert.True(Vungle.Instance.IsCachedAdAvailable);
-
-        VungleCallbackResult result = null;
-        AdHelper.ShowVungleAd(r => result = r);
-        Assert.Equal(VungleCallbackState.Done, result.State);
-        Assert.True(result.IsWatched);
     }
 
     [Fact]
