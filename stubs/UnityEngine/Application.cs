@@ -54,8 +54,6 @@ namespace UnityEngine
 			LoadLevelAdditive(name);
 			return new AsyncOperation();
 		}
-
-		public static string loadedLevelName { get; internal set; }
 	}
 
 	public class AsyncOperation : YieldInstruction

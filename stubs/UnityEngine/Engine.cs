@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly List<Object> _toDestroy = new List<Object>();
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
-		static int _serial;
 
 		[ThreadStatic] internal static GameObject PendingOwner;
 
@@ -22,16 +21,16 @@ namespace UnityEngine
 		internal static int FrameCount;
 		internal static bool InEndOfFrame;
 
-		internal static int Register(GameObject go)
+		internal static void Register(GameObject go)
 		{
 			if (!go._isAsset)
 				_objects.Add(go);
-			return ++_serial;
 		}
 
 		internal static IEnumerable<GameObject> LiveObjects()
 		{
-			return _objects.Where(o => !o._destroyed).ToList();
+			// A destroyed object has already left the list.
+			return _objects.ToList();
 		}
 
 		internal static Component Create(Type type, GameObject owner)

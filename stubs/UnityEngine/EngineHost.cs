@@ -59,7 +59,6 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded");
 				return null;
 			}
-			Application.loadedLevelName = name;
 			return scene();
 		}
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		// Set on prefabs and loaded resources: such objects are not part of the running scene.
 		internal bool _isAsset;
 		internal Func<GameObject> _factory;
-		internal readonly int _serial;
 
 		public int layer { get; set; }
 
@@ -34,7 +33,7 @@ namespace UnityEngine
 		{
 			this.name = name;
 			_isAsset = isAsset;
-			_serial = Engine.Register(this);
+			Engine.Register(this);
 			AddComponent(typeof(Transform));
 		}
 

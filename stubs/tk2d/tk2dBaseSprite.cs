@@ -20,7 +20,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	private string _spriteName;
 	private Color _color = Color.white;
 	private Vector3 _scale = new Vector3(1f, 1f, 1f);
-	private int _sortingOrder;
 
 	protected virtual void Awake()
 	{
@@ -91,12 +90,8 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 
 	public int SortingOrder
 	{
-		get { return _sortingOrder; }
-		set
-		{
-			_sortingOrder = value;
-			renderer.sortingOrder = value;
-		}
+		get { return renderer.sortingOrder; }
+		set { renderer.sortingOrder = value; }
 	}
 
 	/// <summary>

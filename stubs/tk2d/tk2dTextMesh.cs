@@ -19,7 +19,6 @@ public class tk2dTextMesh : MonoBehaviour
 	private int _maxChars = 16;
 	private int _wordWrapWidth;
 	private Vector3 _scale = new Vector3(1f, 1f, 1f);
-	private int _sortingOrder;
 
 	void Awake()
 	{
@@ -86,12 +85,8 @@ public class tk2dTextMesh : MonoBehaviour
 
 	public int SortingOrder
 	{
-		get { return _sortingOrder; }
-		set
-		{
-			_sortingOrder = value;
-			renderer.sortingOrder = value;
-		}
+		get { return renderer.sortingOrder; }
+		set { renderer.sortingOrder = value; }
 	}
 
 	/// <summary>
