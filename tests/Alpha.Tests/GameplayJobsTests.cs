@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -17,10 +16,7 @@ namespace Alpha.Tests
 		static HostRun Playing(string resourcesDir = null)
 		{
 			var run = new HostRun(resourcesDir: resourcesDir);
-			object player = run.Static("Alpha.Player", "RealPlayer");
-			foreach (PropertyInfo p in player.GetType().GetProperties())
-				if (p.PropertyType == typeof(bool) && (p.Name.EndsWith("Tutorial") || p.Name == "LaunchWarScenario"))
-					p.SetValue(player, false);
+			run.PassTutorials();
 			run.Do("tap Buttons", "wait 4");
 			return run;
 		}

@@ -82,6 +82,15 @@ namespace Alpha.Tests
 			return p != null ? p.GetValue(null) : t.GetField(member, all).GetValue(null);
 		}
 
+		/// <summary>The player past every tutorial and the opening war, as after a first game.</summary>
+		public void PassTutorials()
+		{
+			object player = Static("Alpha.Player", "RealPlayer");
+			foreach (PropertyInfo p in player.GetType().GetProperties())
+				if (p.PropertyType == typeof(bool) && (p.Name.EndsWith("Tutorial") || p.Name == "LaunchWarScenario"))
+					p.SetValue(player, false);
+		}
+
 		/// <summary>Reads an instance property or field by name.</summary>
 		public static object Get(object target, string member)
 		{

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 namespace Alpha.Tests
@@ -19,11 +18,8 @@ namespace Alpha.Tests
 		{
 			using (var run = new HostRun())
 			{
-				dynamic player = run.Static("Alpha.Player", "RealPlayer");
-				foreach (PropertyInfo p in ((object)player).GetType().GetProperties())
-					if (p.PropertyType == typeof(bool) && (p.Name.EndsWith("Tutorial") || p.Name == "LaunchWarScenario"))
-						p.SetValue(player, false);
-				edit?.Invoke(player);
+				run.PassTutorials();
+				edit?.Invoke(run.Static("Alpha.Player", "RealPlayer"));
 				return run.DataDir;
 			}
 		}
