@@ -223,7 +223,8 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The active objects, indented by depth, with their texts and sprite names.
+		/// The active objects, indented by depth, with their texts (the text mesh the screen shows,
+		/// the last one, and its colour where it is not white) and sprite names.
 		/// </summary>
 		void Tree()
 		{
@@ -234,9 +235,13 @@ namespace Host
 		void Tree(GameObject go, int depth)
 		{
 			var line = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
-			var text = go.GetComponent<tk2dTextMesh>();
+			var text = go.GetComponents<tk2dTextMesh>().LastOrDefault();
 			if (text != null && !string.IsNullOrEmpty(text.text))
+			{
 				line.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+				if (text.color != Color.white)
+					line.AppendFormat(" #{0:X2}{1:X2}{2:X2}", (int)(text.color.r * 255), (int)(text.color.g * 255), (int)(text.color.b * 255));
+			}
 			var sprite = go.GetComponent<tk2dBaseSprite>();
 			if (sprite != null && sprite.GetCurrentSpriteDef() != null)
 				line.Append(" [").Append(sprite.GetCurrentSpriteDef().name).Append(']');

@@ -62,15 +62,13 @@ public class Faction : Target
     }
 
     /// <summary>
-    /// Yes to the plot question: the plotters go to jail, which ends the plot and lifts the faction
-    /// out of the red band, so that it does not plot again while its reputation is held in jail.
+    /// Yes to the plot question: the plotters go to jail, which ends the plot.
     /// </summary>
     public void SetJailed()
     {
         Jailed = JAIL_TURNS;
         JailedCounter++;
         ActiveDisorder = null;
-        Reputation = Math.Max(Reputation, 4);
         Alpha.Player.RealPlayer.TotalJails++;
     }
 }

@@ -165,8 +165,11 @@ public static class Help
         GlobalEvents.Reset();
 
         Player player = Player.RealPlayer;
-        // Money first: its drop counts as spending, which is cleared next.
+        // Money first: its drop counts as spending, which is cleared next; the lifetime total
+        // keeps what it had.
+        int totalMoneySpend = player.TotalMoneySpend;
         player.Money = GameConst.STARTING_MONEY;
+        player.TotalMoneySpend = totalMoneySpend;
         player.MoneySpend = 0;
         player.Turns = 1;
         player.PlotsCount = 0;

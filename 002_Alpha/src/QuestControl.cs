@@ -121,6 +121,7 @@ public class QuestControl : KGUI
         _timer = new GameObject("Timer").AddComponent<KText>();
         _timer.FontPath = "Fonts/Rodchenko/Rodchenko40-regulardata";
         _timer.Text = "00:00:00";
+        _timer.Load();
 
         _text = new GameObject("Text").AddComponent<KText>();
         _text.Formatting = true;

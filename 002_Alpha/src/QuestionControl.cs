@@ -500,7 +500,7 @@ public class QuestionControl : KText
 						// Only answers that pay the player (negative cost) reach the income
 						// statistics.
 						if (answer.Cost < 0)
-							Player.RealPlayer.TotalMoneyIncome += answer.Cost; // Добавляем к статистическим расчетам
+							Player.RealPlayer.TotalMoneyIncome -= answer.Cost; // Добавляем к статистическим расчетам
 					
 						if (!_withoutReputation)
 						{

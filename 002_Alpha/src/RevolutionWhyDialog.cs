@@ -69,9 +69,7 @@ public class RevolutionWhyDialog : UnityObject
             KSlicedSprite background = new GameObject("Item").AddComponent<KSlicedSprite>();
             background.CollectionPath = "Atlases/Revolution/Revolution";
             background.SpritePath = "Reason";
-            // The highlight compares the row position to the reason, not the text key. In a free
-            // build, reason 2 highlights the row showing "Revolution.Reason5".
-            background.Color = i == (int) reason ? Palette.SecurityYellow : Palette.Darkness;
+            background.Color = reasons[i] == (int) reason ? Palette.SecurityYellow : Palette.Darkness;
             background.Load();
             background.SetBorder(0.5f, 0.5f, 0.5f, 0.5f);
             background.SetSize(new Vector2(Help.ScreenSize.x * 0.85f, 100));
@@ -86,7 +84,7 @@ public class RevolutionWhyDialog : UnityObject
             title.Layer = 8;
             title.transform.localPosition = new Vector3(0, 0, -0.1f);
             title.FontPath = "Fonts/Myrad/Myrad30data";
-            title.Color = i == (int) reason ? Color.black : Color.white;
+            title.Color = reasons[i] == (int) reason ? Color.black : Color.white;
 			title.Text = LangLibrary.GetText("Revolution.Reason" + reasons[i]); 
             title.Formatting = true;
             title.MaxWidth = background.Size.x * 0.9f;

@@ -122,7 +122,14 @@ namespace Alpha.Tests
 				string tree = run.Do("tree");
 				Assert.DoesNotContain("Report", tree);
 				Assert.Contains("Header \"Whom will you receive?\"", tree);
+				dynamic people = Faction(run, 3);
+				while (people.Questions.Count > 1)
+					people.Questions.RemoveAt(1);
 				Assert.Contains("  Turns\n    Text \"2\"", run.Do("tap People", "wait 1", "tree"));
+
+				// Refusing the workers brings 200.000 into the treasury.
+				run.Do("wait 4", "tap NoButton", "wait 5");
+				Assert.Equal(200000, (int)player.TotalMoneyIncome);
 			}
 		}
 
@@ -160,18 +167,24 @@ namespace Alpha.Tests
 				mafia.Reputation = 0;
 				mafia.JailedCounter = 1;
 				Turn(run, "People");
-				Assert.Contains("Label \"Mafia\"\n      Triangle\n      Disorder \"1\"", run.Do("tree"));
+				Assert.Contains("Label \"Mafia\" #000000\n      Triangle\n      Disorder \"1\"", run.Do("tree"));
 				string tree = Play(run, "tap Oligarchs", "wait 5", "tap YesButton", "wait 5", "tap ContinueButton", "wait 5", "tree");
 				Assert.Contains("Question \"They are plotting to overthrow you! Send the plotters to jail?\"", tree);
 				Assert.Contains("Label \"Buy them off\\nCost: 300.000\"", tree);
 				tree = Play(run, "tap YesButton", "wait 5", "tap ContinueButton", "wait 3", "tree");
 				Assert.Contains("Jail [Jail]", tree);
 				Assert.Equal(1, (int)player.TotalJails);
-				Assert.Null(mafia.ActiveDisorder);
+				// In jail its reputation stays, and it plots again.
+				Assert.Equal(0, (int)mafia.Reputation);
+				Assert.Equal("Plot", mafia.ActiveDisorder.KeyName);
 
-				// Released after its second jailing, it plans an attempt, and the guards are offered.
+				// Won back at its release, it drops the plot; after its second jailing it then plans an
+				// attempt, and the guards are offered.
 				mafia.Jailed = 1;
+				mafia.Reputation = 4;
 				Turn(run, "People");
+				Assert.Null(mafia.ActiveDisorder);
+				Turn(run, "Church");
 				Assert.Contains("Status [AttemptIcon]", run.Do("tree"));
 				int money = player.Money;
 				tree = Play(run, "tap BuySecurity", "wait 2", "tap Message/YesButton", "wait 3", "tree");
@@ -179,7 +192,7 @@ namespace Alpha.Tests
 				Assert.Equal(money - 1000000, (int)player.Money);
 
 				// Red again, it strikes: the guards take the blow and the attempt is over.
-				mafia.Reputation = 3;
+				mafia.Reputation = 2;
 				tree = Turn(run, "Oligarchs") + Play(run, "wait 5", "tree");
 				Assert.DoesNotContain("LSecurity", tree);
 				Assert.Contains("FractionsPanel", tree);
@@ -267,7 +280,7 @@ namespace Alpha.Tests
 				Assert.Equal("0 0 0 0 +3 0", Changes(tree));
 				Assert.Equal(1, (int)player.TotalBribes);
 				tree = Play(run, "tap ContinueButton", "wait 3", "tree");
-				Assert.Contains("Label \"Mafia\"\n      Triangle\n      Disorder \"3\"\n      RectMesh", tree);
+				Assert.Contains("Label \"Mafia\" #000000\n      Triangle\n      Disorder \"3\"\n      RectMesh", tree);
 
 				// When its turns run out, the revolution ends the rule; Why lists the reasons.
 				mafia.ActiveDisorder.TurnsLeft = 1;
@@ -292,7 +305,7 @@ namespace Alpha.Tests
 				Turn(run, "People");
 				string tree = Play(run, "tap Gameplay/MenuButton", "wait 1", "tap SimpleMessage/Panel/YesButton", "wait 3", "tree");
 				Assert.Contains("Title \"You have been overthrown\"", tree);
-				Assert.Contains("Turns \"2\"\n          Title \"Turns in power\"", tree);
+				Assert.Contains("Turns \"2\" #CC1E19\n          Title \"Turns in power\"", tree);
 				Assert.Contains("Element0 \"You built a cathedral.\"", tree);
 
 				// The results save the player's file and put the turns on the leaderboard.
@@ -307,13 +320,19 @@ namespace Alpha.Tests
 					Assert.Equal(1, (int)again.TotalTurns);
 				}
 
-				// Until the game is rated, Again and Menu first ask for a rating.
+				// Until the game is rated, Again and Menu first ask for a rating. The treasury left above
+				// the starting money is no spending when the new game sets it back.
+				player.Money = 1500000;
+				int spent = player.TotalMoneySpend;
 				Assert.Contains("Title \"Do you like the game?\"", Play(run, "tap AgainButton", "wait 3", "tree"));
 				Assert.Contains("OpenURL http://play.google.com/store/apps/details?id=org.example.alpha", Play(run, "tap RateButton"));
 				tree = Play(run, "wait 6", "tree");
 				Assert.Contains("  Money\n    Text \"1000000\"", tree);
 				Assert.Contains("FractionsPanel", tree);
 				Assert.True(player.IsApplicationRated);
+				// The new game starts its spending at 0 and leaves the lifetime total as it was.
+				Assert.Equal(0, (int)player.MoneySpend);
+				Assert.Equal(spent, (int)player.TotalMoneySpend);
 
 				tree = Play(run, "tap Gameplay/MenuButton", "wait 1", "tap SimpleMessage/Panel/YesButton", "wait 3", "tap Result/Buttons/MenuButton", "wait 3", "tree");
 				Assert.Contains("\nMainMenu\n", tree);
@@ -417,7 +436,15 @@ namespace Alpha.Tests
 				Assert.Equal(3, Changes(tree).Split(' ').Length);
 				Assert.StartsWith(store, run.Do("tap Report/FullVersion"));
 
-				tree = Play(run, "tap ContinueButton", "wait 3", "tap Gameplay/MenuButton", "wait 1", "tap SimpleMessage/Panel/YesButton", "wait 3", "tap Result/Buttons/MenuButton", "wait 3", "tree");
+				// With the two others jailed, no faction is left to receive: Why highlights that row.
+				Faction(run, 0).Jailed = 3;
+				Faction(run, 2).Jailed = 3;
+				Play(run, "tap ContinueButton", "wait 3");
+				Assert.Equal("AllJailed", Revolution(run));
+				tree = Play(run, "tap WhyButton", "wait 3", "tree");
+				Assert.Contains("Text \"No faction was left to receive you.\" #000000", tree);
+
+				tree = Play(run, "tap Why/Panel/OkButton", "wait 5", "tap Result/Buttons/MenuButton", "wait 3", "tree");
 				Assert.Contains("GetFullButton [Install]", tree);
 				Assert.StartsWith(store, run.Do("tap GetFullButton"));
 				Assert.Contains("\nMainMenu\n", Play(run, "wait 3", "tree"));

@@ -174,7 +174,7 @@ namespace Alpha.Tests
 				string tree = run.Do("wait 2", "tap AchievementsButton", "wait 3", "tree");
 				Assert.Contains("Title \"Achievements\"", tree);
 				Assert.Equal(20, tree.Split("Back [Back]").Length - 1);
-				Assert.Contains("Caption \"Brain\"\n          Description \"Call the advisor\"", tree);
+				Assert.Contains("Caption \"Brain\" #000000\n          Description \"Call the advisor\"", tree);
 				object gold = run.Static("Palette", "GoldBright");
 				Assert.Equal(gold, (object)Component(run, "Brain/Back", "KSprite").Color);
 				Assert.NotEqual(gold, (object)Component(run, "Adored/Back", "KSprite").Color);
@@ -325,6 +325,8 @@ namespace Alpha.Tests
 				string tree = run.Do("wait 2", "tap QuestButton", "wait 2", "tree");
 				Assert.Contains(quest, tree);
 				Assert.Contains("Progress \"8 / 10\"", tree);
+				// The time left of the day the quest is given.
+				Assert.Matches("Timer \"23:59:[0-5][0-9]\"", tree);
 				run.Do("tap QuestButton", "wait 2", "tap Buttons", "wait 3");
 				Turn(run, "People");
 				Turn(run, "Oligarchs");
