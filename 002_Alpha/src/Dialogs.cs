@@ -29,15 +29,23 @@ public static class Dialogs {
 	}
 
 	/// <summary>
-	/// Offers to post the achievement to Twitter and Vk; each successful post pays the share bonus
-	/// and disables its button. Facebook has no achievement post, so its button stays disabled.
+	/// Offers to post the achievement to Facebook, Twitter and Vk; each successful post pays the
+	/// share bonus and disables its button.
 	/// </summary>
 	public static Dialog ShareAchievementDialog(Achievement achievement) {
 		AchievementView view = new GameObject("Achievement").AddComponent<AchievementView>();
 		view.Load(achievement, true);
 
 		PopupDialog dialog = Show(PopupDialog.MessageMode.Share, LangLibrary.GetText("Achievement.Title"), "Star", view);
-		dialog.FacebookButton.State = KButton.KButtonState.Disabled;
+		dialog.FacebookButton.OnPressed += (sender, e) => {
+			dialog.FacebookButton.Waiting = true;
+			FBController.ShareAchievement(achievement, null, succeeded => {
+				dialog.FacebookButton.Waiting = false;
+				if (succeeded) {
+					dialog.FacebookButton.State = KButton.KButtonState.Disabled;
+				}
+			});
+		};
 
 		// Twitter and Vk are only built when both networks are enabled.
 		if (dialog.TwitterButton != null) {

@@ -104,6 +104,32 @@ public static class FBController
 	}
 
 	/// <summary>
+	/// Posts the achievement as a photo with its picture (ImgCache/name), the counterpart of
+	/// TWController.ShareAchievement. Each successful post pays the share bonus.
+	/// </summary>
+	public static void ShareAchievement(Achievement achievement, string message, Action<bool> callback = null)
+	{
+		if (message == null)
+			message = string.Format(LangLibrary.GetText("Share.Achievement"), LangLibrary.GetText(achievement.Caption));
+		message += "\n" + AssemblySettings.Instance.GetApplicationHTTPUrl(AssemblySettings.Instance.ITunes_AppID);
+
+		PostPhoto(message, Resources.Load<Texture2D>("ImgCache/" + achievement.Name), succeeded =>
+		{
+			SceneController.Instance.NotificationPool.ShowNotification(NotificationControl.Show(
+				LangLibrary.GetText(succeeded ? "Share.Success" : "Share.Error"), NotificationControl.Icon.Facebook, !succeeded));
+
+			if (succeeded)
+			{
+				Flurry.LogEvent(AssemblySettings.Flurry_FB_ShareAchievement, "Achievement", achievement.Name);
+				Player.RealPlayer.Money += 100000;
+			}
+
+			if (callback != null)
+				callback(succeeded);
+		});
+	}
+
+	/// <summary>
 	/// Posts the result as a photo with a message. Logs in first if FBHelper.LoginOnPost is set.
 	/// </summary>
 	public static void ShareResult(string message, int turnsCount, Texture2D texture, Action<bool> callback = null)

@@ -260,11 +260,20 @@ namespace Alpha.Tests
 				Assert.Contains("Icon [Brain]", tree);
 				Assert.Contains("Icon [Twitter]\n      " + error, run.Do("tap Message/Twitter", "wait 1", "tree"));
 				Assert.Contains("Icon [Vk]\n      " + error, run.Do("wait 5", "tap Message/VK", "wait 1", "tree"));
-				Assert.Equal(1000000, (int)((dynamic)run.Static("Alpha.Player", "RealPlayer")).Money);
+				dynamic player = run.Static("Alpha.Player", "RealPlayer");
+				Assert.Equal(1000000, (int)player.Money);
 
-				string output = run.Do("wait 5", "tap Message/NoButton", "wait 2", "tap Gameplay/MenuButton", "wait 1", "tap YesButton", "wait 3",
+				// Facebook posts the achievement with its picture and pays the bonus once: the button is
+				// disabled after the post.
+				string output = run.Do("wait 5", "tap Message/Facebook", "wait 1", "tree");
+				Assert.Contains("Facebook: photo 1 posted with message: " + string.Format(Text(run, "Share.Achievement"), Text(run, "Ach.Brain.Title")), output);
+				Assert.Contains("Icon [Facebook]\n    Text \"" + Text(run, "Share.Success") + "\"", output);
+				Assert.DoesNotContain("posted", run.Do("wait 5", "tap Message/Facebook", "wait 1"));
+				Assert.Equal(1100000, (int)player.Money);
+
+				output = run.Do("wait 5", "tap Message/NoButton", "wait 2", "tap Gameplay/MenuButton", "wait 1", "tap YesButton", "wait 3",
 					"tap Buttons/Facebook", "wait 1", "tree");
-				Assert.Contains("Facebook: photo 1 posted with message: " + string.Format(Text(run, "Share.ResultOne"), 1), output);
+				Assert.Contains("Facebook: photo 2 posted with message: " + string.Format(Text(run, "Share.ResultOne"), 1), output);
 				Assert.Contains("Icon [Facebook]\n    Text \"" + Text(run, "Share.Success") + "\"", output);
 				Assert.Contains("Icon [Vk]\n      " + error, run.Do("wait 5", "tap Buttons/VK", "wait 1", "tree"));
 			}
