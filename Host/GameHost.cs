@@ -170,7 +170,7 @@ namespace Host
 					bool touched = words[0] == "tap"
 						? TouchSimulator.Tap(target)
 						: TouchSimulator.Flick(target, new Vector2(Number(words[2]), Number(words[3])));
-					_output.WriteLine((touched ? words[0] + "ped " : "touch is off, ignored ") + PathOf(target));
+					_output.WriteLine((touched ? (words[0] == "tap" ? "tapped " : "flicked ") : "touch is off, ignored ") + PathOf(target));
 					EngineHost.Frame();
 					break;
 				}

@@ -35,19 +35,9 @@ namespace com.uxlib.uxvungle
 		{
 		}
 
-		public bool isSupported()
-		{
-			return true;
-		}
-
 		public bool isAdPlayable()
 		{
 			return _inited;
-		}
-
-		public void playAd()
-		{
-			playAd(new AdConfig());
 		}
 
 		public void playAd(AdConfig config)

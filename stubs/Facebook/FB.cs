@@ -1,5 +1,5 @@
 // Stands in for the Facebook SDK's FB: one local user logs in and out, and the graph requests
-// the game makes are answered from memory (posted photos, scores per user, the user's picture).
+// the game makes are answered from memory (photo ids, scores per user, the user's picture).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -14,7 +14,6 @@ namespace Facebook
 		static bool _inited;
 		static string _userId;
 		static int _lastPhotoId;
-		static readonly Dictionary<string, byte[]> _photos = new Dictionary<string, byte[]>();
 		static readonly Dictionary<string, int> _scores = new Dictionary<string, int>();
 		static Texture2D _picture;
 
@@ -81,7 +80,6 @@ namespace Facebook
 					return new FBResult(null, "Requires upload file");
 
 				string id = (++_lastPhotoId).ToString();
-				_photos[id] = (byte[])image;
 				object message;
 				form.TryGetValue("message", out message);
 				Debug.Log("Facebook: photo " + id + " posted with message: " + message);

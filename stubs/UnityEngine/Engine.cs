@@ -454,9 +454,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			DestroyAll(_objects.ToList());
-			foreach (GameObject go in _objects)
-				go._destroyed = true;
-			_objects.Clear();
 			_toDestroy.Clear();
 			_coroutines.Clear();
 			Time = 0;

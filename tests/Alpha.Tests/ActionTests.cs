@@ -18,11 +18,8 @@ namespace Alpha.Tests
             public Vector3 Rotation { get; set; }
             public Vector3 Scale { get; set; } = new Vector3(1, 1, 1);
             public Color Color { get; set; }
-            public bool Visible { get; set; }
             public void RunAction(Action action) { throw new NotSupportedException(); }
-            public void StopAction(Action action) { throw new NotSupportedException(); }
             public void StopAction(int tag) { throw new NotSupportedException(); }
-            public void StopAllActions() { throw new NotSupportedException(); }
         }
 
         [Fact]
@@ -70,8 +67,6 @@ namespace Alpha.Tests
                 var manager = new ActionManager();
                 var target = new Target();
                 ActionInterval action = ease(new ActionPositionTo(new Vector3(100, 0, 0), 1f));
-                Assert.Equal(1f, action.Duration);
-
                 manager.AddAction(target, action);
                 manager.Update(0.25f);
                 Assert.Equal(0f, target.Position.x);

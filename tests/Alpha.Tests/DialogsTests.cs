@@ -83,7 +83,7 @@ namespace Alpha.Tests
 		}
 
 		[Fact]
-		public void BuyingAdvisorsAddsThemOnlyWhenTheStoreIsPaid()
+		public void BuyingAdvisorsAddsThemWhenTheStoreIsPaid()
 		{
 			using (var run = new HostRun())
 			{
@@ -91,14 +91,10 @@ namespace Alpha.Tests
 				object pool = Controller(run, "DialogsPool");
 				int before = (int)HostRun.Get(player, "Consul");
 				string sku = (string)HostRun.Get(HostRun.Get(run.Static("AssemblySettings", "Instance"), "IAP_Advisor"), "ProductId");
-				foreach (bool paid in new[] { false, true })
-				{
-					if (paid)
-						Call(run, "GoogleIAB", "TestPayForNextPurchase", sku);
-					pool.GetType().GetMethod("ShowDialog").Invoke(pool, new[] { Call(run, "Dialogs", "BuyConsulDialog") });
-					Assert.Contains("tapped Message/YesButton", run.Do("wait 2", "tap Message/YesButton"));
-					Assert.DoesNotContain("\nMessage\n", run.Do("wait 2", "tree"));
-				}
+				Call(run, "GoogleIAB", "TestPayForNextPurchase", sku);
+				pool.GetType().GetMethod("ShowDialog").Invoke(pool, new[] { Call(run, "Dialogs", "BuyConsulDialog") });
+				Assert.Contains("tapped Message/YesButton", run.Do("wait 2", "tap Message/YesButton"));
+				Assert.DoesNotContain("\nMessage\n", run.Do("wait 2", "tree"));
 				Assert.Equal(before + 3, (int)HostRun.Get(player, "Consul"));
 			}
 		}

@@ -27,7 +27,6 @@ namespace Alpha.Tests
 		readonly Context _context = new Context();
 		readonly object _host;
 		public readonly string DataDir;
-		public readonly string Started;
 
 		public HostRun(string dataDir = null, string resourcesDir = null, int seed = 1)
 		{
@@ -37,7 +36,7 @@ namespace Alpha.Tests
 				args = args.Concat(new[] { "--resources", resourcesDir }).ToArray();
 			Type hostType = _context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("Host.GameHost");
 			_host = Activator.CreateInstance(hostType, new object[] { args });
-			Started = (string)hostType.GetMethod("Start").Invoke(_host, null);
+			hostType.GetMethod("Start").Invoke(_host, null);
 		}
 
 		public static string TempDir()

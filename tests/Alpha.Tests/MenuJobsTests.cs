@@ -5,8 +5,9 @@ using Xunit;
 namespace Alpha.Tests
 {
 	/// <summary>
-	/// The jobs of the main menu and around a game (PLAN.md's list), driven through the Host as a
-	/// player drives them.
+	/// The jobs of the main menu and around a game (start, Info, Settings, Statistics, Achievements,
+	/// manual exit, social login and sharing, the advisor, ads, pause and quit, quests), driven
+	/// through the Host as a player drives them.
 	/// </summary>
 	public class MenuJobsTests
 	{

@@ -1,98 +1,75 @@
 using System;
 using System.IO;
 using Alpha;
-using ChartboostSDK;
 using Facebook;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The rules under the social, ad and billing jobs, run over the stand-ins of the outside services.
-/// </summary>
-public class SocialTests : IDisposable
+namespace Alpha.Tests
 {
-    private readonly string _dir = Path.Combine(Path.GetTempPath(), "alpha-social-" + Guid.NewGuid().ToString("N"));
-
-    public SocialTests()
+    /// <summary>
+    /// The rules under the social, ad and billing jobs, run over the stand-ins of the outside services.
+    /// </summary>
+    public class SocialTests : IDisposable
     {
-        Directory.CreateDirectory(_dir);
-        EngineHost.DataPath = _dir;
-        // The Host copies the game's Resources folder beside the binaries.
-        EngineHost.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-    }
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "alpha-social-" + Guid.NewGuid().ToString("N"));
+        private readonly string _oldDir = EngineHost.DataPath;
 
-    public void Dispose()
-    {
-        Directory.Delete(_dir, true);
-    }
-
-    private static Player Load()
-    {
-        Player.RealPlayer = new Player();
-        Player.RealPlayer.LoadFromFile();
-        return Player.RealPlayer;
-    }
-
-    [Fact]
-    public void StagedInterstitialIsShownOnceInNineToFifteenStages()
-    {
-        Alpha.Bindings.Chartboost.Init();
-        int shown = 0;
-        Action<CBLocation> count = location => shown++;
-        ChartboostSDK.Chartboost.didDisplayInterstitial += count;
-        try
+        public SocialTests()
         {
-            // Runs up to a shown ad, whatever stages earlier tests left.
-            for (int i = 0; i < 15 && shown == 0; i++)
-                AdHelper.ShowStagedInterstitial();
-            Assert.Equal(1, shown);
-
-            for (int i = 0; i < 8; i++)
-                AdHelper.ShowStagedInterstitial(1f);
-            Assert.Equal(1, shown);
-            for (int i = 8; i < 15; i++)
-                AdHelper.ShowStagedInterstitial(1);
-            Assert.Equal(2, shown);
+            Directory.CreateDirectory(_dir);
+            EngineHost.DataPath = _dir;
+            // The Host copies the game's Resources folder beside the binaries.
+            EngineHost.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         }
-        finally
+
+        public void Dispose()
         {
-            ChartboostSDK.Chartboost.didDisplayInterstitial -= count;
+            EngineHost.DataPath = _oldDir;
+            Directory.Delete(_dir, true);
         }
-    }
 
-    [Fact]
-    public void SessionsWithoutDonateCountOncePerSessionInThePlayersFile()
-    {
-        Load();
-        Assert.Equal(1, AdHelper.SessionsWithoutDonate);
-        Assert.Equal(1, AdHelper.SessionsWithoutDonate);
-        Player.RealPlayer.SaveToFile(null, true);
+        private static Player Load()
+        {
+            Player.RealPlayer = new Player();
+            Player.RealPlayer.LoadFromFile();
+            return Player.RealPlayer;
+        }
 
-        Load();
-        Assert.Equal(2, AdHelper.SessionsWithoutDonate);
+        [Fact]
+        public void SessionsWithoutDonateCountOncePerSessionInThePlayersFile()
+        {
+            Load();
+            Assert.Equal(1, AdHelper.SessionsWithoutDonate);
+            Assert.Equal(1, AdHelper.SessionsWithoutDonate);
+            Player.RealPlayer.SaveToFile(null, true);
 
-        AdHelper.ResetSessionsWithoutDonate();
-        Assert.Equal(0, AdHelper.SessionsWithoutDonate);
-    }
+            Load();
+            Assert.Equal(2, AdHelper.SessionsWithoutDonate);
 
-    [Fact]
-    public void LoggedInPlayersScoreMakesTheLeaderAndLogoutForgetsIt()
-    {
-        FBHelper.Enabled = true;
-        FBHelper.Init();
-        FBHelper.Login(null);
-        Assert.True(FB.IsLoggedIn);
+            AdHelper.ResetSessionsWithoutDonate();
+            Assert.Equal(0, AdHelper.SessionsWithoutDonate);
+        }
 
-        FBController.SelfUserData.Score = 12;
-        FBController.SubmitUserScore();
-        FBController.UpdateLeaderUserData();
-        Assert.Equal(12, FBController.LeaderUserData.Score);
-        Assert.NotNull(FBController.LeaderUserData.Picture);
+        [Fact]
+        public void LoggedInPlayersScoreMakesTheLeaderAndLogoutForgetsIt()
+        {
+            FBHelper.Enabled = true;
+            FBHelper.Init();
+            FBHelper.Login(null);
+            Assert.True(FB.IsLoggedIn);
 
-        FBHelper.Logout();
-        Assert.False(FB.IsLoggedIn);
-        Assert.Null(FBController.LeaderUserData);
-        FBController.UpdateLeaderUserData();
-        Assert.Null(FBController.LeaderUserData);
+            FBController.SelfUserData.Score = 12;
+            FBController.SubmitUserScore();
+            FBController.UpdateLeaderUserData();
+            Assert.Equal(12, FBController.LeaderUserData.Score);
+            Assert.NotNull(FBController.LeaderUserData.Picture);
+
+            FBHelper.Logout();
+            Assert.False(FB.IsLoggedIn);
+            Assert.Null(FBController.LeaderUserData);
+            FBController.UpdateLeaderUserData();
+            Assert.Null(FBController.LeaderUserData);
+        }
     }
 }

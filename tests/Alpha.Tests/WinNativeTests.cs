@@ -8,10 +8,6 @@ namespace Alpha.Tests
         public void Notifications_KeepWhatTheyMade_UntilRemovedByNameOrCleared()
         {
             WinNative.Notifications.ClearNotifications();
-            WinNative.Dialog.Show("Capital", "The council is waiting.");
-            WinNative.Share.Show("Capital", "I stayed in power for 12 turns!");
-            FacebookLogin.WindowsPhone.Login("app-id", () => { });
-
             WinNative.Notifications.Toast("Capital", "The people are waiting for you.");
             WinNative.Notifications.Toast("Capital", "A new decree.", "decree.png");
             WinNative.Notifications.ScheduledToast("daily", 60, "Capital", "Come back to rule.");

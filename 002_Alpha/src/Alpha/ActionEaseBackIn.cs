@@ -1,7 +1,8 @@
 namespace Alpha
 {
 	/// <summary>
-	/// Pulls back first and then moves on. The overshoot sets how far back: the default 1.70158 dips about 10% below the start.
+	/// Pulls back first and then moves on. The overshoot sets how far back: the default 1.70158
+	/// dips about 10% below the start.
 	/// </summary>
 	public class ActionEaseBackIn : ActionEase
 	{

@@ -3,7 +3,8 @@ using System;
 namespace Alpha
 {
 	/// <summary>
-	/// Winds up with growing swings before it moves to the end, like a spring let go. The period is the length of one swing as a share of the duration; a negative one swings the other way.
+	/// Winds up with growing swings before it moves to the end, like a spring let go. The period
+	/// is the length of one swing as a share of the duration; a negative one swings the other way.
 	/// </summary>
 	public class ActionEaseElasticIn : ActionEase
 	{

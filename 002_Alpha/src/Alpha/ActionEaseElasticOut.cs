@@ -3,7 +3,8 @@ using System;
 namespace Alpha
 {
 	/// <summary>
-	/// Overshoots the end and settles on it with shrinking swings, the mirror of ActionEaseElasticIn.
+	/// Overshoots the end and settles on it with shrinking swings, the mirror of
+	/// ActionEaseElasticIn.
 	/// </summary>
 	public class ActionEaseElasticOut : ActionEase
 	{

@@ -4,7 +4,7 @@ namespace Alpha
 {
 	/// <summary>
 	/// Runs actions on a mesh renderer such as a RectMesh. Color is the vertex colour of its
-	/// mesh, and Visible toggles the renderer, not the GameObject.
+	/// mesh.
 	/// </summary>
 	public sealed class ActionMeshRendererTarget : ActionTransformTarget
 	{
@@ -28,12 +28,6 @@ namespace Alpha
 				}
 				mesh.colors = colors;
 			}
-		}
-
-		public override bool Visible
-		{
-			get { return _renderer.enabled; }
-			set { _renderer.enabled = value; }
 		}
 	}
 }

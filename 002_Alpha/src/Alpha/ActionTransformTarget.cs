@@ -79,13 +79,6 @@ namespace Alpha
 			SceneController.Instance.ActionManager.AddAction(this, action);
 		}
 
-		public void StopAction(Action action)
-		{
-			if (!SceneController.IsShuttingDown) {
-				SceneController.Instance.ActionManager.RemoveAction(this, action);
-			}
-		}
-
 		public void StopAction(int tag)
 		{
 			if (!SceneController.IsShuttingDown) {

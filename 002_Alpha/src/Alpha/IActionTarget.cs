@@ -19,17 +19,11 @@ namespace Alpha
 
 		Color Color { get; set; }
 
-		bool Visible { get; set; }
-
 		void RunAction(Action action);
-
-		void StopAction(Action action);
 
 		/// <summary>
 		/// Stops every running action with this tag.
 		/// </summary>
 		void StopAction(int tag);
-
-		void StopAllActions();
 	}
 }

@@ -5,10 +5,6 @@ namespace Alpha.Adware
 	/// </summary>
 	public interface IAdInterstitial
 	{
-		AdAsyncState AsyncState { get; }
-
-		void LoadInterstitial(AdInterstitialCallback callback = null);
-
 		void ShowInterstitial(AdInterstitialCallback callback = null);
 	}
 }
