@@ -37,35 +37,18 @@ public static class Dialogs {
 		view.Load(achievement, true);
 
 		PopupDialog dialog = Show(PopupDialog.MessageMode.Share, LangLibrary.GetText("Achievement.Title"), "Star", view);
-		dialog.FacebookButton.OnPressed += (sender, e) => {
-			dialog.FacebookButton.Waiting = true;
-			FBController.ShareAchievement(achievement, null, succeeded => {
-				dialog.FacebookButton.Waiting = false;
-				if (succeeded) {
-					dialog.FacebookButton.State = KButton.KButtonState.Disabled;
-				}
-			});
-		};
+		dialog.FacebookButton.OnPressed += (sender, e) =>
+			FBController.ShareAchievement(achievement, null, WaitForPost(dialog.FacebookButton));
 
 		// Twitter and Vk are only built when both networks are enabled.
 		if (dialog.TwitterButton != null) {
 			dialog.TwitterButton.OnPressed += (sender, e) => {
-				dialog.TwitterButton.Waiting = true;
-				TWController.ShareAchievement(achievement, null, args => {
-					dialog.TwitterButton.Waiting = false;
-					if (args.Succeeded) {
-						dialog.TwitterButton.State = KButton.KButtonState.Disabled;
-					}
-				});
+				System.Action<bool> posted = WaitForPost(dialog.TwitterButton);
+				TWController.ShareAchievement(achievement, null, args => posted(args.Succeeded));
 			};
 			dialog.VkButton.OnPressed += (sender, e) => {
-				dialog.VkButton.Waiting = true;
-				VkController.ShareAchievement(achievement, null, args => {
-					dialog.VkButton.Waiting = false;
-					if (args.Succeeded) {
-						dialog.VkButton.State = KButton.KButtonState.Disabled;
-					}
-				});
+				System.Action<bool> posted = WaitForPost(dialog.VkButton);
+				VkController.ShareAchievement(achievement, null, args => posted(args.Succeeded));
 			};
 		}
 		return dialog;
@@ -134,6 +117,20 @@ public static class Dialogs {
 			dialog.YesButton.Text = mode == PopupDialog.MessageMode.OkOnly ? "OK" : LangLibrary.GetText("Message.Yes");
 		}
 		return dialog;
+	}
+
+	/// <summary>
+	/// Shows the button waiting while its network posts; the returned callback ends the wait and
+	/// disables the button after a post that succeeded.
+	/// </summary>
+	private static System.Action<bool> WaitForPost(SocialButton button) {
+		button.Waiting = true;
+		return succeeded => {
+			button.Waiting = false;
+			if (succeeded) {
+				button.State = KButton.KButtonState.Disabled;
+			}
+		};
 	}
 
 	private static KText LoadText(string text) {
