@@ -232,7 +232,7 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator CFadeOutMusic(System.Action callBack)
 	{
-		float baseVolume = _sources[(int)AudioType.Music].volume; // Сохраняем громкость воспроизведения
+		float baseVolume = _musicVolume * _masterVolume; // Сохраняем громкость воспроизведения
 
 		while (_sources[(int)AudioType.Music].volume > 0)
 		{
@@ -254,7 +254,7 @@ public class AudioManager : MonoBehaviour
 
 	private IEnumerator CSwitchMusic(string name)
 	{
-		float baseVolume = _sources[(int)AudioType.Music].volume; // Сохраняем громкость воспроизведения
+		float baseVolume = _musicVolume * _masterVolume; // Сохраняем громкость воспроизведения
 
 		while (_sources[(int)AudioType.Music].volume > 0)
 		{
@@ -288,9 +288,10 @@ public class AudioManager : MonoBehaviour
 		if (sfx == null)
 			yield break;
 
-		// Ducks the music to 30% while the effect plays. From 1.0 that takes about 14 steps of
-		// 0.05.
-		float baseVolume = _sources[(int)AudioType.Music].volume;
+		// Ducks the music to 30% of its set volume while the effect plays. From 1.0 that takes
+		// about 14 steps of 0.05. The set volume, not the current one, is the base, so an effect
+		// started while another one ducks still brings the music back up.
+		float baseVolume = _musicVolume * _masterVolume;
 		float targetVolume = baseVolume * 0.3f;
 		
 		int steps = 0;

@@ -384,6 +384,7 @@ public class DataTree : DataTreeNode {
 			result = true;
 			
 		} catch {
+			if (fs != null) fs.Close();
 		}
 
 		return result;
@@ -406,6 +407,7 @@ public class DataTree : DataTreeNode {
 			binReader.Close();
 			
 		} catch {
+			if (fs != null) fs.Close();
 		}
 
 		return result;

@@ -219,7 +219,7 @@ public class FactionButton:KIconButton
 		if (_overlayIcon == null || !_overlayReady) return;
 
 		_overlayIcon.StopAllActions();
-		_overlayIcon.transform.rotation = new Quaternion(0,0,0,0);
+		_overlayIcon.transform.rotation = Quaternion.identity;
 		Animations.Shake(_overlayIcon);
 	}
 

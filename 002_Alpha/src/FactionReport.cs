@@ -151,8 +151,9 @@ public class FactionReport:RectMesh
 
 		base.Build( new Vector3(Help.TargetScreenSize.x,Height,0), color );
 
-		// Shared by both gesture handlers. It keeps the counter colour between press and release.
-		Color changesColor = Color.black;
+		// Shared by both gesture handlers. It keeps the counter colour between press and release,
+		// and stays null until a press flip has reached its midpoint.
+		Color? changesColor = null;
 
 		_collider = gameObject.AddComponent<BoxCollider2D>();
 
@@ -199,7 +200,7 @@ public class FactionReport:RectMesh
 			ActionTarget.StopAllActions();
 			Animations.HorizontslFlip(ActionTarget, () =>
 			{
-				_changes.Color = changesColor;
+				_changes.Color = changesColor ?? _changes.Color;
 				// Reads faction.Reputation at release time rather than restoring the colour from
 				// before the press.
 				_icon.Color = faction.Reputation <= 3 ? Palette.Red : faction.Reputation > 10 ? Palette.Gold : Color.black;

@@ -582,7 +582,7 @@ public class Gameplay : UnityObject
         var start = SceneController.Instance.AudioManager.GetAudioClip("Audio/BGM/Warning_start", false);
         // The loop is scheduled 0.1 s after the intro clip ends, and the intro itself plays
         // without looping.
-        StartCoroutine(LoopWarningMusic(start.length + 0.1f));
+        StartCoroutine("LoopWarningMusic", start.length + 0.1f);
         SceneController.Instance.AudioManager.PlayMusic(start, false);
     }
 

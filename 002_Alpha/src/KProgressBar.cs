@@ -109,6 +109,8 @@ public class KProgressBar : KGUI
             prgrss += 0.1f;
 
         }
+        // Ten float steps of 0.1 pass 1 before the last one, so the target is set here.
+        Value = end;
     }
 
   public override Color Color

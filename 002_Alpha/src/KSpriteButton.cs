@@ -160,6 +160,9 @@ public class KSpriteButton : KButton
         {
             if (!_isLoaded)
                 Load();
+            // An unusual button destroyed by Load has no sprite to colour.
+            if (_sprite == null)
+                return;
 
             _sprite.color = value;
 

@@ -133,7 +133,7 @@ public class KText : KGUI
             if (TextMesh != null)
             {
                 TextMesh.text = value;
-                TextMesh.maxChars = value.Length;
+                TextMesh.maxChars = value == null ? 0 : value.Length;
             }
         }
     }

@@ -10,8 +10,8 @@ public class MoneyHint : KGUI {
         get {
             var textSize = _text.Size;
             var feeSize = _fee.Size;
-            // Height ignores the 4-unit gap between the two lines.
-            return new Vector3(Mathf.Max(textSize.x, feeSize.x), textSize.y + feeSize.y);
+            // Height includes the 4-unit gap between the two lines.
+            return new Vector3(Mathf.Max(textSize.x, feeSize.x), textSize.y + feeSize.y + 4);
         }
     }
 

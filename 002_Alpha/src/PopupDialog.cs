@@ -561,7 +561,7 @@ public class PopupDialog : Dialog {
 			if (target.Value) {
 				target.Key.Scale = new Vector3(0, 1, 1); 
 			} else {
-				target.Key.Scale = new Vector3(0, 1, 1);
+				target.Key.Scale = new Vector3(1, 0, 1);
 			}
 		}
 		

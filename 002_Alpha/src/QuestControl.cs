@@ -49,6 +49,9 @@ public class QuestControl : KGUI
     public bool IsHidden = true;
     public bool IsButtonHidden = false;
 
+    // Set from CompleteQuest until its last coin has hidden the panel and cleared the quest.
+    private bool _isCompleting;
+
     public Status CurrentStatus = Status.ActiveQuest;
 
 	/// <summary>
@@ -168,6 +171,10 @@ public class QuestControl : KGUI
         _button.transform.localPosition = new Vector3(_button.Size.x * -0.5f, GameConst.GUI_BOTTOM - Help.ScreenCenter.y, 0);
 
         _button.OnPressed += delegate {
+            // A Show or Hide would stop the completion's actions before they clear the quest.
+            if(_isCompleting) {
+                return;
+            }
             if(IsHidden) {
                 Show();
             } else {
@@ -287,6 +294,7 @@ public class QuestControl : KGUI
     private void CompleteQuest()
     {
         QuestManager.Instance.QuestCompleted = false;
+        _isCompleting = true;
 
         _back.Color = Palette.Gold;
         _button.NormalColor = Palette.Gold;
@@ -371,6 +379,7 @@ public class QuestControl : KGUI
                                         Animations.ApplyColor(_button, Palette.Red, 0);
                                         
                                         QuestManager.Instance.CurrentQuest = null;
+                                        _isCompleting = false;
 
                                         GameObject.Destroy(eff.gameObject);
                                     });
@@ -501,8 +510,8 @@ public class QuestControl : KGUI
         _text.Text = QuestManager.Instance.CurrentQuest == null ? LangLibrary.GetText("Quests.Wait") : string.Format(LangLibrary.GetText(QuestManager.Instance.CurrentQuest.Key), QuestManager.Instance.CurrentQuest.TargetValue);
         if(QuestManager.Instance.CurrentQuest != null) {
             _rewardText.Text = string.Format("+{0} {1}", QuestManager.Instance.CurrentQuest.Reward, LangLibrary.GetNumeral(QuestManager.Instance.CurrentQuest.Reward, "Consul.OneAdvice", "Consul.FewAdvices", "Consul.ManyAdvices"));
-            _rewardTitle.Text = LangLibrary.GetText("Quests.Reward");
         }
+        _rewardTitle.Text = LangLibrary.GetText("Quests.Reward");
     }
 
     /// <summary>

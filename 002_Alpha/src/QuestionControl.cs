@@ -255,12 +255,12 @@ public class QuestionControl : KText
 
 					Animations.HorizontslFlip(_yesButton, () =>
 						{
-							_yesButton.Text = LangLibrary.GetText(_question.Positive.Text) + (_question.Positive.Cost != 0 ? string.Format("\n{0}: {1}", _question.Positive.Cost > 0 ? LangLibrary.GetText("Game.Cost") : LangLibrary.GetText("Game.Profit"), Help.FormatMoney(Math.Abs(_question.Positive.Cost))) : string.Empty);
+							_yesButton.Text = LangLibrary.GetText(question.Positive.Text) + (question.Positive.Cost != 0 ? string.Format("\n{0}: {1}", question.Positive.Cost > 0 ? LangLibrary.GetText("Game.Cost") : LangLibrary.GetText("Game.Profit"), Help.FormatMoney(Math.Abs(question.Positive.Cost))) : string.Empty);
 						});
 
 					Animations.HorizontslFlip(_noButton, () =>
 						{
-							_noButton.Text = LangLibrary.GetText(_question.Negative.Text) + (_question.Negative.Cost != 0 ? string.Format("\n{0}: {1}", _question.Negative.Cost > 0 ? LangLibrary.GetText("Game.Cost") : LangLibrary.GetText("Game.Profit"), Help.FormatMoney(Math.Abs(_question.Negative.Cost))) : string.Empty);
+							_noButton.Text = LangLibrary.GetText(question.Negative.Text) + (question.Negative.Cost != 0 ? string.Format("\n{0}: {1}", question.Negative.Cost > 0 ? LangLibrary.GetText("Game.Cost") : LangLibrary.GetText("Game.Profit"), Help.FormatMoney(Math.Abs(question.Negative.Cost))) : string.Empty);
 						});
 				}),
 			new ActionColorTo(new Color(Color.r, Color.g, Color.b, 0), 0.3f),
@@ -310,8 +310,8 @@ public class QuestionControl : KText
             {
                 _isPlot = true;
                 _question = faction.ActiveDisorder.Question;
-                YesAction += () => faction.SetJailed();
-                NoAction += () => Player.RealPlayer.TotalBribes++;
+                YesAction = () => faction.SetJailed();
+                NoAction = () => Player.RealPlayer.TotalBribes++;
             }
             else
             {
@@ -384,9 +384,8 @@ public class QuestionControl : KText
 	    if (YesAction != null && Help.IsEnoughMoney(_question.Positive, _withoutFee))
 			YesAction();
 
-		// Because of &&, TryToPay is not called when _withoutFee is set. In that case no counters,
-		// analytics or close happen in this handler.
-		if (!_withoutFee && TryToPay(_question.Positive, true, _withoutFee))
+		// Without fee the answer still pays its cost, and is counted and closed as any other.
+		if (TryToPay(_question.Positive, true, _withoutFee))
 		{
 			var faction = _target as Faction;
 			if (faction != null)
@@ -410,7 +409,7 @@ public class QuestionControl : KText
 		if (NoAction != null && Help.IsEnoughMoney(_question.Negative, _withoutFee))
 			NoAction();
 
-		if (!_withoutFee && TryToPay(_question.Negative, false, _withoutFee))
+		if (TryToPay(_question.Negative, false, _withoutFee))
 		{
 			var faction = _target as Faction;
 			if (faction != null)
@@ -429,15 +428,15 @@ public class QuestionControl : KText
 	{
 	    Question question;
 
-        // An empty Questions list makes Random.Next get an upper bound below its lower bound,
-        // which throws, so the faction must have at least one question.
+        // An empty Questions list leaves no index to read, which throws, so the faction must have
+        // at least one question.
         if (faction.Questions.Count == 1)
         {
             question = faction.Questions[0];
         }
         else
         {
-            question = faction.Questions[Help.Random.Next(0, faction.Questions.Count - 1)];
+            question = faction.Questions[Help.Random.Next(0, faction.Questions.Count)];
         }
 
         // The question is removed so the same faction does not ask it again.

@@ -92,9 +92,13 @@ public class QuestionHeader : KText
 					{
 						Text = LangLibrary.GetText("Game.Consul");
 					}
+					else if (target.GetType() == typeof(Faction) && ((target as Faction).ActiveDisorder != null && (target as Faction).ActiveDisorder.TurnsLeft <= 0))
+					{
+						Text = (target as Faction).ActiveDisorder.Name.ToLower();
+					}
 					else if (target.GetType() == typeof(Faction))
 					{
-						Text = LangLibrary.GetText("Action.Audience");
+						Text = LangLibrary.GetText("Action.Audience").ToLower();
 					}
 					else
 					{

@@ -362,6 +362,8 @@ public class ReportControl : KGUI
 
         yield return new WaitForSeconds(DELAY * (Factions.Instance.All.Length + 3));
 
+        SceneController.Instance.TouchEnabled = true;
+
         // Row 3 is taken as the military row. The WarReport is put back into the same slot, so
         // later row lookups keep working.
         FactionReport military = _table[3];
@@ -378,8 +380,8 @@ public class ReportControl : KGUI
             GameObject.Destroy(military.gameObject);
 
             bool back = false;
-            // Jailed is reset whenever it is -1 or above, so back is true unless Jailed was below
-            // -1 or a disorder was active.
+            // Jailed is -1 when free, so back is true only when the army was jailed or just
+            // released (0 or above), or a disorder was active.
             if (Factions.Instance.Military.Jailed > -1)
             {
                 Factions.Instance.Military.Jailed = 0; // у военных сидеть не за что

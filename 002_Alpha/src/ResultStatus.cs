@@ -11,7 +11,7 @@ public class ResultStatus: KGUI
 	/// <summary>
 	/// One entry is picked uniformly at random on each Load.
 	/// </summary>
-	private readonly string[] ICONS = new string[]{"Abdulla","Castro","Chaves", "Cheushesku","Mao","Mussolini","Pinochet","Stalin","Sukharto", "TestIcon" };
+	private readonly string[] ICONS = new string[]{"Abdulla","Castro","Chaves", "Cheushesku","Mao","Mussolini","Pinochet","Stalin","Sukharto" };
 
 	private const int STATUS_ICON_SIZE = 145;
 	private const int PANEL_INNER_OFFSET = 20;

@@ -78,6 +78,8 @@ public class SocialButton : KIconButton
                 if(CustomLabel != null)
                 CustomLabel.gameObject.SetActive(true);
                 Destroy(_waitingIndicator.gameObject);
+                // Destroy takes effect at the frame's end; Waiting reads false from now on.
+                _waitingIndicator = null;
                 State = KButtonState.Normal;
                 Icon.gameObject.SetActive(true);
             }

@@ -106,7 +106,7 @@ public class Statistic
         LoadItem("NoAnswers", LangLibrary.GetText("Stats.No"),
             Player.RealPlayer.NoAnswers.ToString());
         _time = LoadItem("Time", LangLibrary.GetText("Stats.TimeSpend"),
-            new DateTime(Player.RealPlayer.InGameTicks).ToString("HH:MM:SS"));
+            new DateTime(Player.RealPlayer.InGameTicks).ToString("HH:mm:ss"));
         LoadItem("Audience", LangLibrary.GetText("Stats.Audience"),
             Player.RealPlayer.AllAudienceCount.ToString());
         LoadItem("Warnings", LangLibrary.GetText("Stats.Warnings"),

@@ -169,7 +169,7 @@ public static class StorageOld
 			if (newFileExists)
 			{
 				// The replaced new file is kept as the temp copy instead of being lost.
-				var newTempName = Path.Combine(newPath, GetShortFileName(name, Postfix.Temp));
+				var newTempName = Path.Combine(newPath, GetShortFileName(Path.GetFileNameWithoutExtension(name), Postfix.Temp));
 				if (File.Exists(newTempName))
 				{
 					File.Delete(newTempName);

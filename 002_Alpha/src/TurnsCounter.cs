@@ -163,9 +163,9 @@ public class TurnsCounter : KGUI {
             _text.Color = new Color(_text.Color.r, _text.Color.g, _text.Color.b, value.a);
             _icon.Color = new Color(_icon.Color.r, _icon.Color.g, _icon.Color.b, value.a);
             if (_lSecurity != null)
-                _lSecurity.Color = new Color(_text.Color.r, _text.Color.g, _text.Color.b, value.a);
+                _lSecurity.Color = new Color(_lSecurity.Color.r, _lSecurity.Color.g, _lSecurity.Color.b, value.a);
             if (_rSecurity != null)
-                _rSecurity.Color = new Color(_icon.Color.r, _icon.Color.g, _icon.Color.b, value.a);
+                _rSecurity.Color = new Color(_rSecurity.Color.r, _rSecurity.Color.g, _rSecurity.Color.b, value.a);
         }
     }
 }

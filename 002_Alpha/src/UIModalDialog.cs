@@ -160,7 +160,8 @@ public class UIModalDialog : UnityObject
 
     protected virtual void ReturnResult(EventArgs e)
     {
-        InternalHide(ReturnResultCallback);
+        // The result goes on to the result callback once the dialog is hidden.
+        InternalHide((sender, args) => ReturnResultCallback(sender, e));
     }
     #endregion
 
@@ -171,7 +172,8 @@ public class UIModalDialog : UnityObject
 
     /// <summary>
     /// The callback is taken and cleared before Destroy so it fires only once. Unity defers Destroy
-    /// to the end of the frame, so the object is still live when the callback runs.
+    /// to the end of the frame, so the object is still live when the callback runs. e is the result
+    /// that ReturnResult was given.
     /// </summary>
     protected virtual void ReturnResultCallback(object sender, EventArgs e)
     {
@@ -179,7 +181,7 @@ public class UIModalDialog : UnityObject
         var callback = _resultCallback;
         _resultCallback = null;
         Destroy(gameObject);
-        if (callback != null) callback(this, null);
+        if (callback != null) callback(this, e);
     }
     #endregion
 }

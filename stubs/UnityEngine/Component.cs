@@ -82,16 +82,30 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine);
 		}
 
+		/// <summary>
+		/// Starts the script's method of that name, given its one argument, as a coroutine that
+		/// StopCoroutine(methodName) can stop.
+		/// </summary>
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			var method = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			var routine = (IEnumerator)method.Invoke(this, new[] { value });
+			Coroutine co = Engine.StartCoroutine(this, routine);
+			co.Name = methodName;
+			return co;
+		}
+
 		public void StopCoroutine(IEnumerator routine)
 		{
 			Engine.StopCoroutines(this, c => c.Routine == routine);
 		}
 
 		/// <summary>
-		/// As in the engine, this stops only coroutines that were started by name, and none is.
+		/// As in the engine, this stops only the coroutines that were started by that name.
 		/// </summary>
 		public void StopCoroutine(string methodName)
 		{
+			Engine.StopCoroutines(this, c => c.Name == methodName);
 		}
 	}
 
@@ -99,6 +113,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour Owner;
 		internal readonly IEnumerator Routine;
+		internal string Name;
 		internal readonly System.Collections.Generic.Stack<IEnumerator> Stack = new System.Collections.Generic.Stack<IEnumerator>();
 		internal object Waiting;
 		internal float WaitUntil;

@@ -50,6 +50,13 @@ namespace Alpha.Tests
                 manager.Update(0.25f);
             Assert.Equal(10f, target.Position.x, 3);
             Assert.Single(calls);
+
+            // A sequence of one part ends where that part ends.
+            var single = new Target();
+            manager.AddAction(single, new ActionSequence(new ActionPositionTo(new Vector3(10, 0, 0), 2f)));
+            manager.Update(0.25f);
+            manager.Update(2f);
+            Assert.Equal(10f, single.Position.x, 3);
         }
 
         [Fact]

@@ -12,10 +12,13 @@ namespace Alpha.Tests
 	/// </summary>
 	public class GameplayJobsTests
 	{
-		/// <summary>A started game past the tutorials and the opening war, at its first audience.</summary>
+		/// <summary>
+		/// A started game past the tutorials and the opening war, at its first audience. Seed 14 has
+		/// the church ask first for the cathedral.
+		/// </summary>
 		static HostRun Playing(string resourcesDir = null)
 		{
-			var run = new HostRun(resourcesDir: resourcesDir);
+			var run = new HostRun(resourcesDir: resourcesDir, seed: 14);
 			run.PassTutorials();
 			run.Do("tap Buttons", "wait 4");
 			return run;
@@ -54,10 +57,16 @@ namespace Alpha.Tests
 			return string.Join(" ", Regex.Matches(tree, "Changes \"([^\"]*)\"").Select(m => m.Groups[1].Value));
 		}
 
+		/// <summary>The live component of that game type, as the engine finds it.</summary>
+		static object Find(HostRun run, string type)
+		{
+			return run.Type("UnityEngine.Object").GetMethod("FindObjectOfType", new[] { typeof(Type) }).Invoke(null, new object[] { run.Type(type) });
+		}
+
 		/// <summary>The reason of the revolution dialog on the screen.</summary>
 		static string Revolution(HostRun run)
 		{
-			object dialog = run.Type("UnityEngine.Object").GetMethod("FindObjectOfType", new[] { typeof(Type) }).Invoke(null, new object[] { run.Type("RevolutionDialog") });
+			object dialog = Find(run, "RevolutionDialog");
 			return dialog == null ? null : HostRun.Get(dialog, "_reason").ToString();
 		}
 
@@ -191,13 +200,20 @@ namespace Alpha.Tests
 				Assert.Contains("Left [LSecurity]", tree);
 				Assert.Equal(money - 1000000, (int)player.Money);
 
-				// Red again, it strikes: the guards take the blow and the attempt is over.
+				// Red again, it strikes: the guards take the blow and the attempt is over. Faded with
+				// the rest of the screen meanwhile, the shield keeps its own colour.
 				mafia.Reputation = 2;
-				tree = Turn(run, "Oligarchs") + Play(run, "wait 5", "tree");
+				Play(run, "tap Oligarchs", "wait 5", "tap YesButton", "wait 5");
+				Assert.Equal(1f, (float)((dynamic)HostRun.Get(Find(run, "TurnsCounter"), "_lSecurity")).Color.g);
+				tree = Play(run, "tap ContinueButton", "wait 8", "tree");
 				Assert.DoesNotContain("LSecurity", tree);
 				Assert.Contains("FractionsPanel", tree);
 				Assert.Equal(1, (int)player.SecurityKilled);
 				Assert.Equal(1, (int)player.AttempAvoided);
+				// The music, ducked by the strike's sounds and switched back from the warning, is full again.
+				dynamic audio = ((dynamic)run.Static("Alpha.SceneController", "Instance")).AudioManager;
+				run.Do("wait 5");
+				Assert.Equal(1f, (float)((dynamic)((Array)HostRun.Get(audio, "_sources")).GetValue(0)).volume);
 
 				// The tenth calm check of a faction brings its popular passion, which takes a turn.
 				Faction(run, 3).PopularPassion = 9;

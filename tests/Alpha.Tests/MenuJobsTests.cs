@@ -350,7 +350,8 @@ namespace Alpha.Tests
 				Assert.Contains("Progress \"9 / 10\"", tree);
 				run.Do("tap QuestButton", "wait 2", "tap Buttons", "wait 3");
 				Turn(run, "People");
-				Turn(run, "Oligarchs");
+				// A press on the quest button while the completion plays leaves it to end.
+				run.Do("tap Oligarchs", "wait 5", "tap Question/NoButton", "wait 4", "tap ContinueButton", "wait 1.2", "tap QuestButton");
 				Assert.Equal(4, (int)player.Consul);
 				tree = run.Do("wait 5", "tap QuestButton", "wait 2", "tree");
 				Assert.Contains("Text \"" + Text(run, "Quests.Wait") + "\"", tree);

@@ -40,10 +40,10 @@ namespace Alpha
 				float diff = _action.Elapsed - _action.Duration;
 				_action.Stop();
 				_action.Start(_target);
-				_action.Update(0);
+				_action.Step(0);
 
 				if (diff > 0) {
-					_action.Update(diff);
+					_action.Step(diff);
 				}
 			}
 		}
@@ -159,7 +159,7 @@ namespace Alpha
 		public ActionScaleBy(float sx, float sy, float duration) :
 			base(duration)
 		{
-			_delta = new Vector3(sx, sy, 1);
+			_delta = new Vector3(sx, sy, 0);
 		}
 
 		public ActionScaleBy(Vector3 scale, float duration) :
@@ -263,7 +263,7 @@ namespace Alpha
 
 			if (f >= 1) {
 				i = _actions.Length - 1;
-				prev = _duration - _actions[i].Duration / _duration;
+				prev = (_duration - _actions[i].Duration) / _duration;
 				curr = 1;
 			} else {
 				// Finds the child whose cumulative fraction range (prev, curr] holds f. Example:

@@ -182,6 +182,7 @@ namespace Alpha
 				// and does not overwrite that file.
 				if (num < 1)
 				{
+					fileStream.Close();
 					return;
 				}
 				this._dataRoot.LoadFromStream(binaryReader);

@@ -30,7 +30,9 @@ namespace Alpha
 					{
 						GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/tk2dCamera")) as GameObject;
 						_instance = go.GetComponent<SceneController>();
-						_instance.Init();
+						// Awake has already run Init when the prefab woke.
+						if (!_instance._inited)
+							_instance.Init();
 					}
 				}
 

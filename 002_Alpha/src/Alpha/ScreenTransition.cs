@@ -137,7 +137,7 @@ namespace Alpha
 
 		protected void LoadLevelAdditive(String name)
 		{
-			Application.LoadLevelAdditive(_sceneName);
+			Application.LoadLevelAdditive(name);
 			NextStep ();
 		}
 

@@ -23,11 +23,11 @@ namespace Alpha
 		{
 			get
 			{
-				return _material.GetFloat("smooth");
+				return _material.GetFloat("_smooth");
 			}
 			set
 			{
-				_material.SetFloat("smooth", value);
+				_material.SetFloat("_smooth", value);
 			}
 		}
 

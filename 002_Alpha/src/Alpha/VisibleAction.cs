@@ -73,14 +73,16 @@ namespace Alpha
                 OnCallback();  
                 return;
             }
+            bool inFlight = IsRunned;
 			_targetsInProcess = new List<VisibleActionTarget>();
             // Skipped while a screen transition runs or when opted out. Otherwise the prior
             // TouchEnabled value is saved and restored in FinalizeAction, so touch that was
-            // already off stays off.
+            // already off stays off. A run still in flight has turned touch off itself, so the
+            // value it saved is kept.
             _ignoreTouchSuppressing = IgnoreTouchSuppressing || SceneController.Instance.IsScreenTransitionActive;
             if (!_ignoreTouchSuppressing)
             {
-                _suppressAllTouches = SceneController.Instance.TouchEnabled;
+                _suppressAllTouches = SceneController.Instance.TouchEnabled || inFlight && _suppressAllTouches;
                 SceneController.Instance.TouchEnabled = false;
             }
 			for (int i = 0; i < targetsCount; i++)
@@ -122,12 +124,13 @@ namespace Alpha
 
 		/// <summary>
 		/// Stops this action's tagged tweens, snaps running targets to their reference and fires
-		/// the callback at once.
+		/// the callback at once. With no run in flight there is nothing to stop or call back.
 		/// </summary>
 		public void InterruptAction()
 		{
 			_interrupted = true;
-			FinalizeAction();
+			if (IsRunned)
+				FinalizeAction();
 		}	
 
         private bool ProcessActions(VisibleActionTarget t, bool visible)

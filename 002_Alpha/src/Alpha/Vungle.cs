@@ -35,6 +35,7 @@ namespace Alpha
 		{
 			if (_instance == null)
 			{
+				_instance = this;
 				base.Awake();
 				DontDestroyOnLoad(gameObject);
 			}

@@ -16,7 +16,6 @@ namespace Alpha.Bindings
 		{
 			get
 			{
-				_enabled = false;
 				if (!_inited)
 				{
 					Debug.Log("Before using Flurry you should call Init with application Id");
