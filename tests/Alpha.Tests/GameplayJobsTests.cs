@@ -211,9 +211,8 @@ namespace Alpha.Tests
 				Assert.Equal(1, (int)player.SecurityKilled);
 				Assert.Equal(1, (int)player.AttempAvoided);
 				// The music, ducked by the strike's sounds and switched back from the warning, is full again.
-				dynamic audio = ((dynamic)run.Static("Alpha.SceneController", "Instance")).AudioManager;
 				run.Do("wait 5");
-				Assert.Equal(1f, (float)((dynamic)((Array)HostRun.Get(audio, "_sources")).GetValue(0)).volume);
+				Assert.Equal(1f, (float)run.Music().volume);
 
 				// The tenth calm check of a faction brings its popular passion, which takes a turn.
 				Faction(run, 3).PopularPassion = 9;

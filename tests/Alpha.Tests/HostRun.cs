@@ -90,6 +90,13 @@ namespace Alpha.Tests
 					p.SetValue(player, false);
 		}
 
+		/// <summary>The audio source that plays the music.</summary>
+		public dynamic Music()
+		{
+			object audio = Get(Static("Alpha.SceneController", "Instance"), "AudioManager");
+			return ((Array)Get(audio, "_sources")).GetValue(0);
+		}
+
 		/// <summary>Reads an instance property or field by name.</summary>
 		public static object Get(object target, string member)
 		{

@@ -42,12 +42,6 @@ namespace Alpha.Tests
 			return go.transform.parent == null ? (string)go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 		}
 
-		static dynamic Music(HostRun run)
-		{
-			dynamic audio = ((dynamic)run.Static("Alpha.SceneController", "Instance")).AudioManager;
-			return ((Array)HostRun.Get(audio, "_sources")).GetValue(0);
-		}
-
 		/// <summary>One turn: an audience with the faction, the answer No, the report.</summary>
 		static string Turn(HostRun run, string faction)
 		{
@@ -80,9 +74,9 @@ namespace Alpha.Tests
 					"settingsButton [Settings]", "AchievementsButton [Achievements]", "Twitter [Twitter]", "Facebook [Facebook]" })
 					Assert.Contains(item, tree);
 				Assert.DoesNotContain("Vk [Vk]", tree);
-				Assert.True((bool)Music(run).isPlaying);
-				Assert.EndsWith("Dictator_menu_theme_loud", (string)Music(run).clip.name);
-				Assert.False((bool)Music(run).mute);
+				Assert.True((bool)run.Music().isPlaying);
+				Assert.EndsWith("Dictator_menu_theme_loud", (string)run.Music().clip.name);
+				Assert.False((bool)run.Music().mute);
 
 				dynamic player = run.Static("Alpha.Player", "RealPlayer");
 				player.Language = "ru-RU";
@@ -93,7 +87,7 @@ namespace Alpha.Tests
 			{
 				Assert.Contains("Vk [Vk]", run.Do("wait 2", "tree"));
 				Assert.Equal("Настройки", Text(run, "Settings.Title"));
-				Assert.True((bool)Music(run).mute);
+				Assert.True((bool)run.Music().mute);
 			}
 		}
 
@@ -129,7 +123,7 @@ namespace Alpha.Tests
 				Assert.Contains("Bgm [BGM]\n      Disable [Disabled]", tree);
 				dynamic audio = ((dynamic)run.Static("Alpha.SceneController", "Instance")).AudioManager;
 				Assert.True(audio.MuteSfx && audio.MuteMusic);
-				Assert.True((bool)Music(run).mute);
+				Assert.True((bool)run.Music().mute);
 				Assert.Contains("Vk [Vk]", run.Do("tap Ok", "wait 2", "tree"));
 				dir = run.DataDir;
 			}
