@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		/// <summary>The folder that Resources.Load reads (002_Alpha/Resources).</summary>
+		/// <summary>The folder that Resources.Load reads (Alpha/Resources).</summary>
 		public static string ResourcesPath;
 
 		/// <summary>Seconds of one frame; Time.deltaTime.</summary>
