@@ -26,8 +26,7 @@ public class Achievement : GcAchievement
 		_oneSession = oneSession;
 		_answerIds = answers;
 		
-		var value = RealPlayer.DataRoot.GetInt32 ("Achievement." + _name, 0);
-		InitializeValue (value);
+		InitializeValue (RealPlayer.DataRoot.GetInt32 ("Achievement." + _name, 0));
 	}
 
 	protected override void OnValueChanged (DataSource source, int value)
@@ -43,7 +42,7 @@ public class Achievement : GcAchievement
 		set { _caption = value; }
 	}
 
-	public string Desctiption
+	public string Description
 	{
 		get { return _description; }
 		set { _description = value; }

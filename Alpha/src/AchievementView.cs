@@ -100,7 +100,7 @@ public class AchievementView : KGUI {
         _description.MaxWidth = Help.ScreenSize.x * 0.85F - _back.Size.x;
         _description.FontPath = "Fonts/Myrad/Myrad30data";
         _description.Color = Color.white;
-        _description.Text = LangLibrary.GetText(achievement.Desctiption);
+        _description.Text = LangLibrary.GetText(achievement.Description);
         _description.Load();
 
         // Positions are set only here, because they depend on the Size of both loaded texts.

@@ -79,7 +79,7 @@ public static class Animations
     /// Turns the target over about its horizontal axis: folds the y scale to 0, calls the callback
     /// while it is edge-on, so the callback can swap what the target shows, and unfolds to 1.
     /// </summary>
-    public static void HorizontslFlip(IActionTarget target, System.Action callBack = null)
+    public static void HorizontalFlip(IActionTarget target, System.Action callBack = null)
     {
         target.RunAction(new ActionSequence(
             new ActionEaseExponentialIn(new ActionFlip(true, 0, FLIP_TIME)),
@@ -101,16 +101,16 @@ public static class Animations
     }
 
     /// <summary>
-    /// Turns a card over about its vertical axis after the delay. callBack1 runs at the half-turn,
+    /// Turns a card over about its vertical axis after the delay. halfTurnCallBack runs at the half-turn,
     /// while the card is edge-on, so it can change the card's face; callBack runs once the card
     /// is open again.
     /// </summary>
-    public static void CardFlip(IActionTarget target, float delay, System.Action callBack = null, System.Action callBack1 = null)
+    public static void CardFlip(IActionTarget target, float delay, System.Action callBack = null, System.Action halfTurnCallBack = null)
     {
         target.RunAction(new ActionSequence(
             new ActionDelay(delay),
             new ActionEaseExponentialIn(new ActionFlip(false, 0, FLIP_TIME)),
-            Call(callBack1),
+            Call(halfTurnCallBack),
             new ActionEaseExponentialOut(new ActionFlip(false, 1, FLIP_TIME)),
             Call(callBack)));
     }
@@ -172,10 +172,10 @@ public static class Animations
 
     /// <summary>
     /// Drops the target onto the screen after the delay: it starts twice its size and
-    /// transparent, and lands at scale 1 and full alpha. callBack runs when it lands and callBack1
+    /// transparent, and lands at scale 1 and full alpha. callBack runs when it lands and settledCallBack
     /// once it has settled after a short squash.
     /// </summary>
-    public static void DropDown(IActionTarget target, float delay = 0, System.Action callBack = null, System.Action callBack1 = null)
+    public static void DropDown(IActionTarget target, float delay = 0, System.Action callBack = null, System.Action settledCallBack = null)
     {
         Color color = target.Color;
         target.Scale = new Vector3(DROP_SCALE, DROP_SCALE, 1);
@@ -189,7 +189,7 @@ public static class Animations
             Call(callBack),
             new ActionScaleTo(1.1f, 0.9f, 0.05f),
             new ActionEaseBackOut(new ActionScaleTo(1, 1, 0.15f)),
-            Call(callBack1)));
+            Call(settledCallBack)));
     }
 
     /// <summary>

@@ -121,8 +121,7 @@ public class AppDelegate : AppDelegateBase {
 
         // Add this session's length. A 10-minute session adds 600 s × 10^7 = 6,000,000,000 ticks.
         // This uses DateTime.UtcNow, not SafeUtcNow.
-        long ticks = player.InGameTicks + (DateTime.UtcNow.Ticks - SessionTicks);
-        player.InGameTicks = ticks;
+        player.InGameTicks += DateTime.UtcNow.Ticks - SessionTicks;
 
         // The save comes last so that the updated InGameTicks is written.
         player.SaveToFile(null, true);

@@ -88,12 +88,12 @@ public class AssemblySettings
 		public bool LandscapeLeft;
 		public bool LandscapeRight;
 
-		public TargetOrientations(bool p, bool pud, bool ll, bool lr)
+		public TargetOrientations(bool portrait, bool portraitUpsideDown, bool landscapeLeft, bool landscapeRight)
 		{
-			Portrait = p;
-			PortraitUpsideDown = pud;
-			LandscapeLeft = ll;
-			LandscapeRight = lr;
+			Portrait = portrait;
+			PortraitUpsideDown = portraitUpsideDown;
+			LandscapeLeft = landscapeLeft;
+			LandscapeRight = landscapeRight;
 		}
 	}
 	

@@ -31,9 +31,9 @@ public class AudienceFactions : KGUI {
         _items = new FactionButton[AssemblySettings.Instance.IsFree ? 3 : Factions.Instance.All.Length];
 
         // ±102
-        float POSITION_Y = Factions.Instance.All.Length > 3 ? 102 : 0;
+        float positionY = Factions.Instance.All.Length > IN_ROW ? 102 : 0;
 
-        float POSITION_X = 0;
+        float positionX = 0;
         bool hasActiveDisorder = false;
         bool allUnknown = true;
         bool allGold = true;
@@ -42,23 +42,23 @@ public class AudienceFactions : KGUI {
         // j is the column (0 to 2) and resets to 0 at every third item.
         for (int i = 0, j = 0; i < Factions.Instance.All.Length; i++, j++) {
             if (j == 0) {
-                if ((Factions.Instance.All.Length <= 3 && Factions.Instance.All.Length % 2 == 0) ||
-                    (Factions.Instance.All.Length > 3 && i == 0))
-                    POSITION_X = ((Factions.Instance.All.Length - IN_ROW) % 2) == 0 ? -100 - MARGIN : 0;
-            } else if (j == 3) {
+                if ((Factions.Instance.All.Length <= IN_ROW && Factions.Instance.All.Length % 2 == 0) ||
+                    (Factions.Instance.All.Length > IN_ROW && i == 0))
+                    positionX = ((Factions.Instance.All.Length - IN_ROW) % 2) == 0 ? -100 - MARGIN : 0;
+            } else if (j == IN_ROW) {
                 j = 0;
                 if (((Factions.Instance.All.Length - IN_ROW) % 2) == 0)
-                    POSITION_X = -100 - MARGIN;
+                    positionX = -100 - MARGIN;
                 else
-                    POSITION_X = 0;
+                    positionX = 0;
             } else {
                 // Columns alternate: a negative x is mirrored to positive, and a non-negative x
                 // moves one step left by 204. With six factions each row is x = 0, -204, 204 at y
                 // = ±102.
-                if (POSITION_X < 0)
-                    POSITION_X = -POSITION_X;
+                if (positionX < 0)
+                    positionX = -positionX;
                 else
-                    POSITION_X = -POSITION_X - 100 * 2 - MARGIN * 2;
+                    positionX = -positionX - FactionButton.SIZE - MARGIN * 2;
             }
 
             if (AssemblySettings.Instance.IsFree) {
@@ -69,7 +69,7 @@ public class AudienceFactions : KGUI {
                 if (i == 3) {
                     _freeBanner = new GameObject("FullVersion").AddComponent<KSpriteButton>();
                     _freeBanner.transform.parent = transform;
-                    _freeBanner.transform.localPosition = new Vector3(POSITION_X, i >= IN_ROW ?-POSITION_Y: POSITION_Y, 0);
+                    _freeBanner.transform.localPosition = new Vector3(positionX, i >= IN_ROW ?-positionY: positionY, 0);
                     _freeBanner.CollectionPath = "Atlases/Free/Free";
                     _freeBanner.NormalSpritePath = "Audience";
                     _freeBanner.NormalColor = Color.white;
@@ -81,37 +81,37 @@ public class AudienceFactions : KGUI {
 
                     _freeBanner.Load();
 
-                    KText _text = null;
-                    tk2dSprite _sprite = _freeBanner.GetComponent<tk2dSprite>();
+                    KText label = null;
+                    tk2dSprite bannerSprite = _freeBanner.GetComponent<tk2dSprite>();
 
-                    RuntimeTools.CreateSpriteAttachPoints(_sprite, -0.1F, 0F).enabled = false;
+                    RuntimeTools.CreateSpriteAttachPoints(bannerSprite, -0.1F, 0F).enabled = false;
 
                     // The sprite must have children text1 to text5. If FindChild returns null, the
                     // .gameObject access throws.
-                    _text = _sprite.transform.FindChild("text1").gameObject.AddComponent<KText>();
-                    _text.AnchorPoint = TextAnchor.LowerLeft;
-                    _text.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
-                    _text.Text = LangLibrary.GetText("Free.Factions");
+                    label = bannerSprite.transform.FindChild("text1").gameObject.AddComponent<KText>();
+                    label.AnchorPoint = TextAnchor.LowerLeft;
+                    label.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
+                    label.Text = LangLibrary.GetText("Free.Factions");
 
-                    _text = _sprite.transform.FindChild("text2").gameObject.AddComponent<KText>();
-                    _text.AnchorPoint = TextAnchor.LowerLeft;
-                    _text.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
-                    _text.Text = "1.500.000$";
+                    label = bannerSprite.transform.FindChild("text2").gameObject.AddComponent<KText>();
+                    label.AnchorPoint = TextAnchor.LowerLeft;
+                    label.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
+                    label.Text = "1.500.000$";
 
-                    _text = _sprite.transform.FindChild("text3").gameObject.AddComponent<KText>();
-                    _text.AnchorPoint = TextAnchor.LowerLeft;
-                    _text.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
-                    _text.Text = LangLibrary.GetText("Free.Solutions");
+                    label = bannerSprite.transform.FindChild("text3").gameObject.AddComponent<KText>();
+                    label.AnchorPoint = TextAnchor.LowerLeft;
+                    label.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
+                    label.Text = LangLibrary.GetText("Free.Solutions");
 
-                    _text = _sprite.transform.FindChild("text4").gameObject.AddComponent<KText>();
-                    _text.AnchorPoint = TextAnchor.LowerLeft;
-                    _text.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
-                    _text.Text = LangLibrary.GetText("Free.Ad");
+                    label = bannerSprite.transform.FindChild("text4").gameObject.AddComponent<KText>();
+                    label.AnchorPoint = TextAnchor.LowerLeft;
+                    label.FontPath = "Fonts/Rodchenko/Rodchenko29-regulardata";
+                    label.Text = LangLibrary.GetText("Free.Ad");
 
-                    _text = _sprite.transform.FindChild("text5").gameObject.AddComponent<KText>();
-                    _text.AnchorPoint = TextAnchor.MiddleCenter;
-                    _text.FontPath = "Fonts/Rodchenko/Rodchenko22-regulardata";
-                    _text.Text = LangLibrary.GetText("Free.Install");
+                    label = bannerSprite.transform.FindChild("text5").gameObject.AddComponent<KText>();
+                    label.AnchorPoint = TextAnchor.MiddleCenter;
+                    label.FontPath = "Fonts/Rodchenko/Rodchenko22-regulardata";
+                    label.Text = LangLibrary.GetText("Free.Install");
                     // No faction button is created for the banner slot.
                     continue;
                 }
@@ -122,7 +122,7 @@ public class AudienceFactions : KGUI {
 
             _items[i] = new GameObject(f.Name).AddComponent<FactionButton>();
             _items[i].transform.parent = transform;
-            _items[i].transform.localPosition = new Vector3(POSITION_X, i >= IN_ROW ? -POSITION_Y : POSITION_Y, 0);
+            _items[i].transform.localPosition = new Vector3(positionX, i >= IN_ROW ? -positionY : positionY, 0);
             _items[i].Load(f);
             // The audience counts go up before LastAudienceFaction is set. The next grid then
             // disables this faction.
@@ -232,7 +232,7 @@ public class AudienceFactions : KGUI {
             // This calls UnityEngine.Object.Destroy on the GameObject, not the FactionButton
             // overload.
             Destroy(gameObject);
-        }, callBack1: () => {
+        }, halfTurnCallBack: () => {
             // Reload icon
             target.Icon.CollectionPath = "Atlases/BigIcons/BigIcons";
             target.Icon.ReloadSprite();

@@ -160,16 +160,16 @@ public class AudioManager : MonoBehaviour
 	 */ 
 	public AudioClip GetAudioClip(string name, bool cache = false)
 	{
-		AudioClip ret = null;
-		_cache.TryGetValue(name, out ret);
+		AudioClip clip = null;
+		_cache.TryGetValue(name, out clip);
 		// Only non-null clips are cached, so a missing name retries Resources.Load on every call.
-		if (ret == null) {
-			ret = Resources.Load<AudioClip>(name);
-			if (cache && ret != null) {
-				_cache.Add(name, ret);
+		if (clip == null) {
+			clip = Resources.Load<AudioClip>(name);
+			if (cache && clip != null) {
+				_cache.Add(name, clip);
 			}
 		}
-		return ret;
+		return clip;
 	}
 
 	#endregion [Logic]

@@ -188,29 +188,29 @@ public class DataTreeNode {
 			if (e.DataObject != null) written++;
 		stream.Write(written);
 
-		foreach (KeyValuePair<string, DataEntry> i in _entries) {
-			DataTypes type = i.Value.DataType;
-			object value = i.Value.DataObject;
+		foreach (KeyValuePair<string, DataEntry> pair in _entries) {
+			DataTypes type = pair.Value.DataType;
+			object value = pair.Value.DataObject;
 
 			if (value == null) continue;
 			
 			stream.Write((byte)type);
-			stream.Write(i.Key);
+			stream.Write(pair.Key);
 
 			switch(type) {
 			case DataTypes.Node:	(value as DataTreeNode).SaveToStream(stream); break;
 			
-			case DataTypes.Boolean:	stream.Write((bool)i.Value.DataObject); break;
-			case DataTypes.Byte:	stream.Write((byte)i.Value.DataObject); break;
-			case DataTypes.Char:	stream.Write((char)i.Value.DataObject); break;
+			case DataTypes.Boolean:	stream.Write((bool)pair.Value.DataObject); break;
+			case DataTypes.Byte:	stream.Write((byte)pair.Value.DataObject); break;
+			case DataTypes.Char:	stream.Write((char)pair.Value.DataObject); break;
 
-			case DataTypes.Int32:	stream.Write((int)i.Value.DataObject); break;
-			case DataTypes.UInt32:	stream.Write((uint)i.Value.DataObject); break;
-			case DataTypes.Int64:	stream.Write((long)i.Value.DataObject); break;
-			case DataTypes.UInt64:	stream.Write((ulong)i.Value.DataObject); break;
+			case DataTypes.Int32:	stream.Write((int)pair.Value.DataObject); break;
+			case DataTypes.UInt32:	stream.Write((uint)pair.Value.DataObject); break;
+			case DataTypes.Int64:	stream.Write((long)pair.Value.DataObject); break;
+			case DataTypes.UInt64:	stream.Write((ulong)pair.Value.DataObject); break;
 
-			case DataTypes.Float:	stream.Write((float)i.Value.DataObject); break;
-			case DataTypes.String:	stream.Write((string)i.Value.DataObject); break;
+			case DataTypes.Float:	stream.Write((float)pair.Value.DataObject); break;
+			case DataTypes.String:	stream.Write((string)pair.Value.DataObject); break;
 
 			default:
 				throw new System.NotSupportedException(string.Format("Type '{0}' is not supported", type));

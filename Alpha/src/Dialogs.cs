@@ -16,7 +16,7 @@ public static class Dialogs {
 	/// <summary>
 	/// Gameplay charges this for the guard once the player agrees.
 	/// </summary>
-	private const int SECURITY_COST = 1000000;
+	internal const int SECURITY_COST = 1000000;
 
 	/// <summary>
 	/// Advisors added by one purchase of the advisor product.

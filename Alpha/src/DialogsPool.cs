@@ -39,7 +39,7 @@ public class DialogsPool
         }
         else
         {
-            Effects.MakeItBlured(_pool[0].transform);
+            Effects.MakeItBlurred(_pool[0].transform);
             //Опускаем touch
             Alpha.SceneController.Instance.TouchEnabled = false;
 

@@ -29,7 +29,7 @@ public class Disorder : Target
     /// <summary>
     /// Set once its splash has been shown. The next check then replaces it with its Aftermath.
     /// </summary>
-    public bool DisorderHappend;
+    public bool DisorderHappened;
 
     /// <summary>
     /// Not raised by its countdown: the check strikes it itself.

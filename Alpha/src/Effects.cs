@@ -9,8 +9,7 @@ public static class Effects
     private static ActionMeshRendererTarget _camFadeTarget;
 
 
-    private static ActionCallbackDelegate gd;
-    public static void MakeItBlured(Transform parent)
+    public static void MakeItBlurred(Transform parent)
     {   
         // The blocker is parented to the dialog, so destroying the dialog also destroys the
         // blocker.
@@ -63,7 +62,7 @@ public static class Effects
         _camFadeTarget.RunAction(
             new ActionSequence(
                 new ActionColorTo(new Color(0, 0, 0, 0), 0.3f),
-                new ActionCallFunc(fu =>
+                new ActionCallFunc(target =>
                 {                  
                     Object.Destroy(_camFade.gameObject);
                   

@@ -12,7 +12,7 @@ public class FactionButton:KIconButton
 
 	KText _label;
 	Triangle _triangle;
-	KText _disorder;
+	KText _counter;
 
 	KSprite _overlayIcon;
 	bool _overlayReady = false;
@@ -41,7 +41,7 @@ public class FactionButton:KIconButton
 		if (GlobalEvents.Instance.War.IsActive && Faction == Factions.Instance.Military)
 		{
 			_isWar = true;
-			NormalColor = Palette.Millitary;
+			NormalColor = Palette.Military;
 			CreateStatusIcon("WarIcon");
 
 			RectMesh diagonals = new GameObject("Camouflage").AddComponent<RectMesh>();
@@ -164,15 +164,15 @@ public class FactionButton:KIconButton
 				mesh.transform.localPosition = new Vector3(0, 0, -0.01f);
 				mesh.Build(Size,Palette.Red);
 				mesh.renderer.material.shader = Shader.Find("Sprites/Default");
-				var action = new Alpha.ActionMeshRendererTarget(mesh.renderer as MeshRenderer);
+				var meshTarget = new Alpha.ActionMeshRendererTarget(mesh.renderer as MeshRenderer);
 				// Each cycle resets scale and alpha, then grows to 1.1 while fading to transparent
 				// over 0.8s. This gives a repeating pulse.
-				action.RunAction(new Alpha.ActionRepeatForever(new Alpha.ActionSequence( new Alpha.ActionCallFunc( (tg) => { action.Scale = new Vector3(1,1,1); } ), new Alpha.ActionScaleTo(1.1f, 0.8f) ) ) );
-				action.RunAction(new Alpha.ActionRepeatForever(new Alpha.ActionSequence( new Alpha.ActionCallFunc( (tg) => { action.Color = new Color(action.Color.r,action.Color.g,action.Color.b,1f); } ), new Alpha.ActionColorTo(new Color(action.Color.r,action.Color.g,action.Color.b,0),0.8f) ) ) );
+				meshTarget.RunAction(new Alpha.ActionRepeatForever(new Alpha.ActionSequence( new Alpha.ActionCallFunc( (target) => { meshTarget.Scale = new Vector3(1,1,1); } ), new Alpha.ActionScaleTo(1.1f, 0.8f) ) ) );
+				meshTarget.RunAction(new Alpha.ActionRepeatForever(new Alpha.ActionSequence( new Alpha.ActionCallFunc( (target) => { meshTarget.Color = new Color(meshTarget.Color.r,meshTarget.Color.g,meshTarget.Color.b,1f); } ), new Alpha.ActionColorTo(new Color(meshTarget.Color.r,meshTarget.Color.g,meshTarget.Color.b,0),0.8f) ) ) );
 				// The two forever-actions run until the tile is destroyed.
 				_onDestroy += () => 
 				{
-					action.StopAllActions();
+					meshTarget.StopAllActions();
 				};
 				break;
 			case Disorder.Types.Attempt:
@@ -189,7 +189,7 @@ public class FactionButton:KIconButton
 						TutorialControl.Instance.AddStep( LangLibrary.GetText("Tutorial.Attempt"), LangLibrary.GetTutorial("dictator_tutorial_19"), null, null, false );
 						// This step can only follow the attempt tutorial, and only when the player
 						// holds at least 1,000,000.
-						if (Alpha.Player.RealPlayer.BuySecurityTutorial && Alpha.Player.RealPlayer.Money >= 1000000)
+						if (Alpha.Player.RealPlayer.BuySecurityTutorial && Alpha.Player.RealPlayer.Money >= Dialogs.SECURITY_COST)
 						{
 							Alpha.Player.RealPlayer.BuySecurityTutorial = false;
 							TutorialControl.Instance.AddStep( LangLibrary.GetText("Tutorial.BuySecurity"), LangLibrary.GetTutorial("dictator_tutorial_21"), null, null, false );
@@ -236,14 +236,14 @@ public class FactionButton:KIconButton
 		_triangle.transform.localPosition = new Vector3(Size.x * 0.5f,Size.y * 0.5f,-1.5f);
 		_triangle.Build(new Vector2(-70,0),new Vector2(0,-70),color);
 			
-		_disorder = new GameObject("Disorder").AddComponent<KText>();
-		_disorder.transform.parent = transform;
-		_disorder.transform.localPosition = new Vector3(Size.x * 0.5f - 5, Size.y * 0.5f - 3, -2);
-		_disorder.FontPath = "Fonts/Rodchenko/Rodchenko40-regulardata";
-		_disorder.AnchorPoint = TextAnchor.UpperRight;
-		_disorder.Text = count.ToString();
-		_disorder.Color = Color.white;
-		_disorder.Load();
+		_counter = new GameObject("Disorder").AddComponent<KText>();
+		_counter.transform.parent = transform;
+		_counter.transform.localPosition = new Vector3(Size.x * 0.5f - 5, Size.y * 0.5f - 3, -2);
+		_counter.FontPath = "Fonts/Rodchenko/Rodchenko40-regulardata";
+		_counter.AnchorPoint = TextAnchor.UpperRight;
+		_counter.Text = count.ToString();
+		_counter.Color = Color.white;
+		_counter.Load();
 	}
 
 	/// <summary>
@@ -255,7 +255,7 @@ public class FactionButton:KIconButton
 		InactiveClickSfx = Alpha.SceneController.Instance.AudioManager.GetAudioClip("Audio/SFX/ui_can_not_select");
 		RunAction(new Alpha.ActionSequence(new Alpha.ActionDelay(0.5f),
 			new Alpha.ActionEaseExponentialIn( new Alpha.ActionScaleTo(new Vector3(0,1,1), 0.3f)),
-			new Alpha.ActionCallFunc( fu => 
+			new Alpha.ActionCallFunc( target => 
 			{ 
 				Icon.SpritePath = "Timer";
 				// Only teal-band tiles and the war tile turn gray. Gold and red tiles keep their
@@ -286,8 +286,8 @@ public class FactionButton:KIconButton
 			_label.Color = new Color(_label.Color.r,_label.Color.g,_label.Color.b,value.a);
 			if (_triangle != null)
 				_triangle.Color = new Color(_triangle.Color.r,_triangle.Color.g,_triangle.Color.b,value.a);
-			if (_disorder != null)
-				_disorder.Color = new Color(_disorder.Color.r,_disorder.Color.g,_disorder.Color.b,value.a);
+			if (_counter != null)
+				_counter.Color = new Color(_counter.Color.r,_counter.Color.g,_counter.Color.b,value.a);
 		}
 	}
 

@@ -35,11 +35,11 @@ public class FactionReport:RectMesh
 	{
 	}
 
-	protected virtual Color _flipColor{
+	protected virtual Color FlipColor{
 		get{ return Palette.Teal;}
 	}
 
-	protected virtual Color _positiveColor{
+	protected virtual Color PositiveColor{
 		get { return Palette.Teal;}
 	}
 
@@ -127,7 +127,7 @@ public class FactionReport:RectMesh
 			jail.SpritePath = "ReportJail";
 			jail.Load();
 
-			if (_faction.Jailed == 4)
+			if (_faction.Jailed == Faction.JAIL_TURNS)
 			{
 				Animations.DropDown( jail, 1, () => { Alpha.SceneController.Instance.AudioManager.PlaySfx("Audio/SFX/ui_faction_in_jail"); } );
 			}
@@ -180,14 +180,14 @@ public class FactionReport:RectMesh
 				_name.gameObject.SetActive(false);
 			}
 
-			Animations.HorizontslFlip(ActionTarget, () =>
+			Animations.HorizontalFlip(ActionTarget, () =>
 			{
 				_name.gameObject.SetActive(true);
 
 				changesColor = _changes.Color;
 				_changes.Color = Color.black;
 				_icon.Color = Color.black;
-				Color = _flipColor;
+				Color = FlipColor;
 				_xPanel.SetActive( false );
 			});
 		};
@@ -198,7 +198,7 @@ public class FactionReport:RectMesh
 				return;
 
 			ActionTarget.StopAllActions();
-			Animations.HorizontslFlip(ActionTarget, () =>
+			Animations.HorizontalFlip(ActionTarget, () =>
 			{
 				_changes.Color = changesColor ?? _changes.Color;
 				// Reads faction.Reputation at release time rather than restoring the colour from
@@ -230,7 +230,7 @@ public class FactionReport:RectMesh
 		if (value > GameConst.REPUTATION_MAX_TWICE)
 			value = GameConst.REPUTATION_MAX_TWICE;
 
-		_changes.Color = delta > 0 ? _positiveColor : (delta < 0 ? Palette.Red : Palette.Gray);
+		_changes.Color = delta > 0 ? PositiveColor : (delta < 0 ? Palette.Red : Palette.Gray);
 
 		if (delta > 0)
 		{
@@ -295,8 +295,7 @@ public class FactionReport:RectMesh
 				}
 				else
 				{
-					Color color = Palette.Teal;
-					KGUI cross = CreateCross(i, color);
+					KGUI cross = CreateCross(i, Palette.Teal);
 					Animations.DropDown(cross, 0.2f*(i - currentValue),
 					() =>  
 					{
@@ -346,8 +345,7 @@ public class FactionReport:RectMesh
 				Animations.Bubble(_icon);
 				if (_faction.GetType () == typeof(Faction))
 					_faction.Warnings ++;
-				var achievement = Player.RealPlayer.Achievements.FindAchievement("XXX");
-				AchievementProgress.IncreaseBy (achievement);
+				AchievementProgress.IncreaseBy (Player.RealPlayer.Achievements.FindAchievement("XXX"));
 				Alpha.SceneController.Instance.AudioManager.PlaySfx("Audio/SFX/reputation_fall");
 			}
 		}
@@ -355,8 +353,7 @@ public class FactionReport:RectMesh
 		// This fires whenever the result is 19, whatever the sign of delta.
 		if (value == 19)
 		{
-			var achievement = Player.RealPlayer.Achievements.FindAchievement("Adored");
-			AchievementProgress.IncreaseBy (achievement);
+			AchievementProgress.IncreaseBy (Player.RealPlayer.Achievements.FindAchievement("Adored"));
 		}
 
 		return value;
@@ -419,7 +416,7 @@ public class FactionReport:RectMesh
 	/// Appends the mark to Items. Mark 0 on the main line sets _xSize, and every later position
 	/// depends on it.
 	/// </summary>
-	protected virtual KGUI CreateCross(int num, Color color, bool isGold = false, bool live = false)
+	protected virtual KGUI CreateCross(int index, Color color, bool isGold = false, bool live = false)
 	{
 		KText cross = new GameObject("X").AddComponent<KText>();
 		cross.transform.parent = _xPanel.transform;
@@ -430,7 +427,7 @@ public class FactionReport:RectMesh
 		cross.Load();
 		Items.Add(cross);
 
-		if (num == 0 && !isGold)
+		if (index == 0 && !isGold)
 		{
 			_xSize = cross.TextMesh.GetEstimatedMeshBoundsForString( "X" ).size;
 		}
@@ -445,7 +442,7 @@ public class FactionReport:RectMesh
 					// 20 and offset 6 that span is 234; 15 marks give 14 gaps of 16.7, so
 					// crossOffset is -3.3 and the marks overlap.
 					float crossOffset = (_xSize.x + _offset) * 9 / (_faction.Reputation-10-1) - _xSize.x;
-					cross.transform.localPosition = new Vector3(num * (_xSize.x + crossOffset),-_xSize.y - _offset*0.5f,0);
+					cross.transform.localPosition = new Vector3(index * (_xSize.x + crossOffset),-_xSize.y - _offset*0.5f,0);
 				}
 				else
 				{
@@ -455,12 +452,12 @@ public class FactionReport:RectMesh
 			else
 			{
 				// The gold line sits one mark height plus half an offset below the main line.
-				cross.transform.localPosition = new Vector3(num * (_xSize.x + _offset),-_xSize.y - _offset*0.5f,0);
+				cross.transform.localPosition = new Vector3(index * (_xSize.x + _offset),-_xSize.y - _offset*0.5f,0);
 			}
 		}
 		else
 		{
-			cross.transform.localPosition = new Vector3(num * (_xSize.x + _offset),0,0);
+			cross.transform.localPosition = new Vector3(index * (_xSize.x + _offset),0,0);
 		}
 
 		return cross;
@@ -489,10 +486,10 @@ public class FactionReport:RectMesh
 		Animations.MagneticBlowUp(_icon, transform.position);
 		Animations.MagneticBlowUp(_changes, transform.position);
 
-		ActionTransformTarget targ = new ActionTransformTarget(transform);
+		ActionTransformTarget target = new ActionTransformTarget(transform);
 		// The explode sound plays after 2s, followed by a random tilt over 1s. callBack runs last
 		// and may be null.
-		targ.RunAction(new ActionSequence(new ActionDelay(2),
+		target.RunAction(new ActionSequence(new ActionDelay(2),
 			new ActionCallFunc( arg => { Alpha.SceneController.Instance.AudioManager.PlaySfxWithFade("Audio/SFX/ui_faction_explode"); } ),
 			new ActionEaseExponentialOut(new ActionRotateBy(new Vector3(0,0,Help.Random.Next(-10,10)),1)),
 			new ActionCallFunc( arg =>

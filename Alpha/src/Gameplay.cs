@@ -128,7 +128,7 @@ public class Gameplay : UnityObject
                 // two-second fade-out cannot buy twice.
                 _optionalButton.State = KButton.KButtonState.Disabled;
 
-                Player.RealPlayer.Money -= 1000000;
+                Player.RealPlayer.Money -= Dialogs.SECURITY_COST;
                 Player.RealPlayer.Security = true;
 
                 _turns.LoadSecurity();
@@ -261,7 +261,7 @@ public class Gameplay : UnityObject
         splash.Create(target, icon);
     }
 
-    public void LoadChachedQuestion()
+    public void LoadCachedQuestion()
     {
         CachedQuestion question = QuestionCache.LoadQuestion();
 
@@ -354,7 +354,7 @@ public class Gameplay : UnityObject
                 {
                     faction.ActiveDisorder = new Disorder(faction, Disorder.Types.Attempt);
                     faction.JailedCounter = 0;
-                    if (!Player.RealPlayer.Security && Player.RealPlayer.Money >= 1000000)
+                    if (!Player.RealPlayer.Security && Player.RealPlayer.Money >= Dialogs.SECURITY_COST)
                         budget = true;
                 }
                 else if (faction.Reputation <= 3)
@@ -438,7 +438,7 @@ public class Gameplay : UnityObject
                     }
                     else
                     {
-                        if (!Player.RealPlayer.Security && Player.RealPlayer.Money >= 1000000)
+                        if (!Player.RealPlayer.Security && Player.RealPlayer.Money >= Dialogs.SECURITY_COST)
                             budget = true;
                     }
                     break;
@@ -446,7 +446,7 @@ public class Gameplay : UnityObject
 
                 // Once a disorder has been shown, the next check swaps it for its Aftermath. With
                 // no Aftermath it stays as it is.
-                if (faction.ActiveDisorder.DisorderHappend)
+                if (faction.ActiveDisorder.DisorderHappened)
                 {
                     if (faction.ActiveDisorder.Aftermath != null)
                     {
@@ -516,7 +516,7 @@ public class Gameplay : UnityObject
             Player.RealPlayer.TotalPlotsCount++;
         }
 
-        strongFactions[randomIndex].ActiveDisorder.DisorderHappend = true;
+        strongFactions[randomIndex].ActiveDisorder.DisorderHappened = true;
         // This is cleared before the splash so the disorder is not tied to the faction heard last.
         LastAudienceFaction = null;
         ShowSplash(strongFactions[randomIndex]);

@@ -41,12 +41,12 @@ public class KCounterText : KText
 
     public void UpdateCounter(int newValue)
     {
-        this.StartCoroutine(UpdateCounterCool(newValue, UpdateMode.Replace));
+        this.StartCoroutine(AnimateCounter(newValue, UpdateMode.Replace));
     }
 
     public void IncreaseCounterBy(int value)
     {
-        this.StartCoroutine(UpdateCounterCool(value, UpdateMode.Increase));
+        this.StartCoroutine(AnimateCounter(value, UpdateMode.Increase));
     }
 
     public void IncreaseCounterBy(int value, string format)
@@ -56,7 +56,7 @@ public class KCounterText : KText
         IncreaseCounterBy(value);
     }
 
-    IEnumerator UpdateCounterCool(int value, UpdateMode mode)
+    IEnumerator AnimateCounter(int value, UpdateMode mode)
     {
         float progress = 0.0f;
 
@@ -81,11 +81,11 @@ public class KCounterText : KText
             // The step of 0.05 per frame makes the count run for about 20 frames.
             progress += 0.05f;
 
-            float res = Mathf.Lerp(startingValue, finalValue, progress);
+            float shown = Mathf.Lerp(startingValue, finalValue, progress);
 
             // A negative interpolated value is shown as "0". The float is formatted with the same
             // format and provider as Number.
-            Text = res < 0 ? "0" : res.ToString(_format, _provider);
+            Text = shown < 0 ? "0" : shown.ToString(_format, _provider);
             yield return null;
         }
     }

@@ -16,7 +16,7 @@ public class KFullwidthButton : KSimpleButton
         // A handler is added on every Load call. The flip is skipped while IsManualFlip is set.
         OnPressed += delegate { 
             if (!IsManualFlip)
-                Animations.HorizontslFlip(this);
+                Animations.HorizontalFlip(this);
 
         };
 

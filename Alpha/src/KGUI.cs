@@ -53,31 +53,31 @@ public class KGUI : UnityObject, IActionTarget
     /// </summary>
     public void NativePosition(float x, float y, float z = 0)
     {
-        float screenWidth = 0f;
+        float worldX = 0f;
         if (x>1)
-            screenWidth = x;
+            worldX = x;
         else if (x<0)
-            screenWidth = Help.ScreenSize.x + x;
+            worldX = Help.ScreenSize.x + x;
         else
-            screenWidth = Help.ScreenSize.x * x;
+            worldX = Help.ScreenSize.x * x;
 
-        float screenHeight = 0f;
+        float worldY = 0f;
         if (y > 1)
         {
-            screenHeight = y;
+            worldY = y;
         }
         else if (y < 0)
         {
-            screenHeight = Help.ScreenSize.y + y;
+            worldY = Help.ScreenSize.y + y;
         }
         else
-            screenHeight = Help.ScreenSize.y * y;
+            worldY = Help.ScreenSize.y * y;
             
 
 
 
         // Always sets the world position, even when ActionsLocalMode is on.
-        this.gameObject.transform.position = new Vector3(screenWidth, screenHeight, z);
+        this.gameObject.transform.position = new Vector3(worldX, worldY, z);
     }
 
     public void NativePosition(Vector3 v)

@@ -101,12 +101,12 @@ public class KProgressBar : KGUI
     {
         float start = Value;
         float end = start+boostValue;
-        float prgrss = 0.0f;
-        while (prgrss <=1.0f)
+        float progress = 0.0f;
+        while (progress <=1.0f)
         {
-            Value = Mathf.Lerp(start, end, prgrss);
+            Value = Mathf.Lerp(start, end, progress);
             yield return null;
-            prgrss += 0.1f;
+            progress += 0.1f;
 
         }
         // Ten float steps of 0.1 pass 1 before the last one, so the target is set here.

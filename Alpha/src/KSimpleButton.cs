@@ -27,7 +27,7 @@ public class KSimpleButton : KButton
     {
         // Derived lazily and cached: each RGB channel is raised by 0.1 and alpha is kept.
         // (0.8,0.2,0.2,1) becomes (0.9,0.3,0.3,1).
-        get { return _pressedColor ?? (_pressedColor = new Color(_normalColor.r + 0.1f, _normalColor.g + 0.1f, _normalColor.b + 0.1f, _normalColor.a)).Value; }
+        get { return _pressedColor ?? (_pressedColor = new Color(_normalColor.r + COLOR_SHIFT, _normalColor.g + COLOR_SHIFT, _normalColor.b + COLOR_SHIFT, _normalColor.a)).Value; }
         set { _pressedColor = value; }
     }
 

@@ -56,8 +56,7 @@ public class KSlicedSprite : KSprite
         if (this.CalculateNormals)
         {
             // CalculateNormals requires a MeshFilter on this object.
-            Mesh m = this.gameObject.GetComponent<MeshFilter>().mesh;
-            m.RecalculateNormals();
+            this.gameObject.GetComponent<MeshFilter>().mesh.RecalculateNormals();
         }
 
         if (this.MakeBoxCollider)

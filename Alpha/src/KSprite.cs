@@ -101,8 +101,7 @@ public class KSprite : KGUI
 
         if (this.CalculateNormals)
         {
-            Mesh m = this.gameObject.GetComponent<MeshFilter>().mesh;
-            m.RecalculateNormals();
+            this.gameObject.GetComponent<MeshFilter>().mesh.RecalculateNormals();
         }
 
         if (this.MakeBoxCollider)

@@ -97,7 +97,6 @@ public class MainMenu
         _playButton.NormalColor = Color.white;
         _playButton.PressedColor = AssemblySettings.Instance.IsFree ? Palette.Teal : Palette.Red;
         _playButton.Load();
-        var sz = _playButton.Size;
         _playButton.transform.Translate(0, 0, -2f);
         _playButton.OnPressed += (sender, e) =>
         {
@@ -491,13 +490,13 @@ public class MainMenu
     /// </summary>
     private void LoggedIn(Transform target)
     {
-        var v = new GameObject("V").AddComponent<KSprite>();
-        v.transform.parent = target;
-        v.transform.localPosition = new Vector3(0f, -45f, -1f);
-        v.CollectionPath = "Atlases/MainMenu/MainMenu";
-        v.SpritePath = "Connected";
-        v.Load();
-        Animations.DropDown(v, 0f);
+        var marker = new GameObject("V").AddComponent<KSprite>();
+        marker.transform.parent = target;
+        marker.transform.localPosition = new Vector3(0f, -45f, -1f);
+        marker.CollectionPath = "Atlases/MainMenu/MainMenu";
+        marker.SpritePath = "Connected";
+        marker.Load();
+        Animations.DropDown(marker, 0f);
     }
 
     private void LoggedOut(Transform target)
@@ -508,9 +507,9 @@ public class MainMenu
             // Nothing to remove when the marker was never added.
             return;
         }
-        var v = target.GetComponent<KSprite>();
+        var marker = target.GetComponent<KSprite>();
         // The marker object is destroyed only when the 2-second fade ends.
-        Animations.FadeOut(v, 0f, 2f, () => Destroy(v.gameObject));
+        Animations.FadeOut(marker, 0f, 2f, () => Destroy(marker.gameObject));
     }
     #endregion
 }

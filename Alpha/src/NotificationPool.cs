@@ -44,7 +44,7 @@ public class NotificationPool
             new ActionEaseExponentialOut(new ActionPositionBy(new Vector3(0, -height, 0), MOVE_TIME)),
             new ActionDelay(SHOW_TIME),
             new ActionEaseExponentialIn(new ActionPositionBy(new Vector3(0, height, 0), MOVE_TIME)),
-            new ActionCallFunc((fu) =>
+            new ActionCallFunc((target) =>
             {
                 _pool.RemoveAt(0);
                 Object.Destroy(notification.gameObject);

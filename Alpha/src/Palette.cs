@@ -29,7 +29,7 @@ public static class Palette
     public static readonly Color AchievementGray = new Color(0.6f, 0.6f, 0.6f, 1f);
 
     public static readonly Color Orange = new Color(1f, 0.55f, 0f, 1f);
-    public static readonly Color Millitary = new Color(0.33f, 0.42f, 0.18f, 1f);
+    public static readonly Color Military = new Color(0.33f, 0.42f, 0.18f, 1f);
     public static readonly Color FreeYellow = new Color(1f, 0.8f, 0.1f, 1f);
     public static readonly Color SecurityYellow = new Color(0.95f, 0.75f, 0.1f, 1f);
 

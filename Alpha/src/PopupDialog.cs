@@ -357,7 +357,7 @@ public class PopupDialog : Dialog {
 		
 		// True when VK or Twitter is disabled. Then only a widened Facebook button with a text
 		// label is shown.
-		var allSocial = !AssemblySettings.Instance.VkEnabled || !AssemblySettings.Instance.TwitterEnabled;
+		var facebookOnly = !AssemblySettings.Instance.VkEnabled || !AssemblySettings.Instance.TwitterEnabled;
 
 		if (mode != MessageMode.OkOnly && mode != MessageMode.AutoClose) {
 			NoButton = new GameObject("NoButton").AddComponent<KSimpleButton>();
@@ -433,7 +433,7 @@ public class PopupDialog : Dialog {
 				_shareBonus.Load();
 				_targets.Add(_shareBonus, false);
 				
-				if (!allSocial) {
+				if (!facebookOnly) {
 					VkButton = new GameObject("VK").AddComponent<SocialButton>();
 					VkButton.transform.parent = this.transform;
 					VkButton.gameObject.layer = 8;
@@ -463,8 +463,8 @@ public class PopupDialog : Dialog {
 				FacebookButton.SortingOrder = 1;
 				FacebookButton.gameObject.layer = 8;
 				FacebookButton.Load();
-				if (allSocial) {
-					FacebookButton.Size = new Vector3(350, 114);
+				if (facebookOnly) {
+					FacebookButton.Size = new Vector3(350, SocialButton.SIZE);
 					FacebookButton.Icon.transform.Translate(-115, 0, 0);
 
 					FacebookButton.CustomLabel = new GameObject("label").AddComponent<KText>();
@@ -481,8 +481,8 @@ public class PopupDialog : Dialog {
 				}
 				_targets.Add(FacebookButton, false);
 				// NoButton always exists in Share mode, since only OkOnly and AutoClose skip it.
-				// 114 is the social button height; 70 and 60 are gaps.
-				Height = _headerHeight + headerAdditionalHeight + _content.Size.y + 80 + 114 + NoButton.Size.y + _shareLabel.Size.y + _shareBonus.Size.y + 70 + 60;
+				// SocialButton.SIZE (114) is the social button height; 70 and 60 are gaps.
+				Height = _headerHeight + headerAdditionalHeight + _content.Size.y + 80 + SocialButton.SIZE + NoButton.Size.y + _shareLabel.Size.y + _shareBonus.Size.y + 70 + 60;
 			} else {
 				// AutoClose has no buttons, so only header, content and padding count. With the
 				// same numbers this gives 360.
@@ -517,7 +517,7 @@ public class PopupDialog : Dialog {
 			// 57 is half the 114-unit social button height, which the Share height formula
 			// reserves. The row sits 70 above the No button.
 			var socialOffset = -halfHeight + 57 + 70 + NoButton.Size.y;
-			if (allSocial) {
+			if (facebookOnly) {
 				FacebookButton.transform.localPosition = new Vector3(0, socialOffset, -0.1f);
 			} else if (VkController.Visibility) {
 				VkButton.transform.localPosition = new Vector3(0, socialOffset, -0.1f);
@@ -538,10 +538,10 @@ public class PopupDialog : Dialog {
 				YesButton.transform.localPosition = new Vector3(0, -halfHeight + YesButton.Size.y * 0.5f, -0.1f);
 			}
 		} else {
-			var tapGestrure = this.gameObject.AddComponent<TapGesture>();
+			var tapGesture = this.gameObject.AddComponent<TapGesture>();
 			// In AutoClose a tap anywhere on the dialog closes it early and stops the ten-second
 			// timer.
-			tapGestrure.StateChanged += (sender, e) => {
+			tapGesture.StateChanged += (sender, e) => {
 				if (e.State == Gesture.GestureState.Ended) {
 					if (!this._isClosing) {
 						this.StopCoroutine(this._closingCoroutine);

@@ -253,12 +253,12 @@ public class QuestionControl : KText
 				{
 					_header.Reload(target);
 
-					Animations.HorizontslFlip(_yesButton, () =>
+					Animations.HorizontalFlip(_yesButton, () =>
 						{
 							_yesButton.Text = LangLibrary.GetText(question.Positive.Text) + (question.Positive.Cost != 0 ? string.Format("\n{0}: {1}", question.Positive.Cost > 0 ? LangLibrary.GetText("Game.Cost") : LangLibrary.GetText("Game.Profit"), Help.FormatMoney(Math.Abs(question.Positive.Cost))) : string.Empty);
 						});
 
-					Animations.HorizontslFlip(_noButton, () =>
+					Animations.HorizontalFlip(_noButton, () =>
 						{
 							_noButton.Text = LangLibrary.GetText(question.Negative.Text) + (question.Negative.Cost != 0 ? string.Format("\n{0}: {1}", question.Negative.Cost > 0 ? LangLibrary.GetText("Game.Cost") : LangLibrary.GetText("Game.Profit"), Help.FormatMoney(Math.Abs(question.Negative.Cost))) : string.Empty);
 						});
@@ -492,9 +492,9 @@ public class QuestionControl : KText
 							_consul.Hide();
 
 						if (positive)
-							Animations.HorizontslFlip(_yesButton);
+							Animations.HorizontalFlip(_yesButton);
 						else
-							Animations.HorizontslFlip(_noButton);
+							Animations.HorizontalFlip(_noButton);
 						
 						// Only answers that pay the player (negative cost) reach the income
 						// statistics.

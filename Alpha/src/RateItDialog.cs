@@ -29,7 +29,7 @@ public class RateItDialog : Dialog {
 	/// <summary>
 	/// Set only after the review page was opened, so Close does not log a cancel as well.
 	/// </summary>
-	private bool _flurry_logged = false;
+	private bool _flurryLogged = false;
 	
 	public RateItDialog() {
 	}
@@ -39,12 +39,12 @@ public class RateItDialog : Dialog {
 	/// callback does.
 	/// </summary>
 	public static RateItDialog Show(Action closeAction = null) {
-		RateItDialog com = new GameObject("RateItPopup").AddComponent<RateItDialog>();
-		com.Load();
+		RateItDialog dialog = new GameObject("RateItPopup").AddComponent<RateItDialog>();
+		dialog.Load();
 		
-		com._closeAction = closeAction;
+		dialog._closeAction = closeAction;
 		
-		return com;
+		return dialog;
 	}
 	
 	public void Load() {
@@ -223,13 +223,13 @@ public class RateItDialog : Dialog {
 		// Marked as rated as soon as the store page is requested; nothing shown here waits for an
 		// actual rating.
 		Player.RealPlayer.IsApplicationRated = true;
-		_flurry_logged = true;
+		_flurryLogged = true;
 		
 		Close(sender, e);
 	}
 	
 	private void Close(object sender, EventArgs e) {
-		if (!_flurry_logged) {
+		if (!_flurryLogged) {
 			Alpha.Bindings.Flurry.LogEvent("RateIt", new string[] { "Result", "Canceled" });
 		}
 					

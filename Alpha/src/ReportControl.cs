@@ -233,11 +233,11 @@ public class ReportControl : KGUI
     }
 
 
-    private void UpdatePanel(Answer? a, bool withoutFee = false, bool isActiveConsul = false)
+    private void UpdatePanel(Answer? answer, bool withoutFee = false, bool isActiveConsul = false)
     {
-        if (a != null)
+        if (answer != null)
         {
-            StartCoroutine(UpdatePanelAsync(a.Value, withoutFee, isActiveConsul));
+            StartCoroutine(UpdatePanelAsync(answer.Value, withoutFee, isActiveConsul));
         }
         else
         {
@@ -259,7 +259,7 @@ public class ReportControl : KGUI
     }
 
 
-    private IEnumerator UpdatePanelAsync(Answer a, bool withoutFee, bool isActiveConsul)
+    private IEnumerator UpdatePanelAsync(Answer answer, bool withoutFee, bool isActiveConsul)
     {
         // Wait until the intro has finished. Row i flips in at DELAY*(i+2) and the continue button
         // at DELAY*(Count+2), so this waits one step longer. With 6 factions that is 0.1*9 = 0.9s.
@@ -267,38 +267,38 @@ public class ReportControl : KGUI
 
         SceneController.Instance.TouchEnabled = true;
 
-        Help.ApplyResources(a, withoutFee);
+        Help.ApplyResources(answer, withoutFee);
         bool gold = false;
         bool red = false;
         int maxRep = 0;
-        int topFaction = 0;
+        int topRow = 0;
 
         for (int i = 0; i < _table.Length; i++)
         {
             // With an active consul, negative reputation changes are dropped to 0 and positive
             // ones still apply. ORDER maps the table row to the faction index used by the
             // Reputation array.
-            int delta = isActiveConsul && a.Reputation[Factions.ORDER[i]] < 0 ? 0 : a.Reputation[Factions.ORDER[i]];
+            int delta = isActiveConsul && answer.Reputation[Factions.ORDER[i]] < 0 ? 0 : answer.Reputation[Factions.ORDER[i]];
 
             if (delta != 0)
             {
-                int res = _table[i].UpdateValue(delta);
+                int reputation = _table[i].UpdateValue(delta);
                 // These thresholds match the ReputationIcon colours: above 10 is gold and 3 or
                 // below is red. They only decide which tutorials are offered further down.
-                gold |= res > 10;
-                red |= res <= 3;
-                // maxRep starts at 0, so topFaction changes only for a positive result. On a tie
+                gold |= reputation > 10;
+                red |= reputation <= 3;
+                // maxRep starts at 0, so topRow changes only for a positive result. On a tie
                 // the earlier row is kept.
-                if (res > maxRep)
+                if (reputation > maxRep)
                 {
-                    maxRep = res;
-                    topFaction = i;
+                    maxRep = reputation;
+                    topRow = i;
                 }
 
                 yield return new WaitForSeconds(0.3f);
             }
         }
-        Help.ApplyReputationPattern(a.Reputation, isActiveConsul);
+        Help.ApplyReputationPattern(answer.Reputation, isActiveConsul);
 
         for (int i = 0; i < _table.Length; i++)
         {
@@ -344,12 +344,12 @@ public class ReportControl : KGUI
                 () =>
                 {
                     Player.RealPlayer.IsOverflowTutorial = false;
-                    CheckOverflow(maxRep, topFaction);
+                    CheckOverflow(maxRep, topRow);
                 });
         }
         else
         {
-            CheckOverflow(maxRep, topFaction);
+            CheckOverflow(maxRep, topRow);
         }
     }
 
@@ -379,37 +379,37 @@ public class ReportControl : KGUI
         {
             GameObject.Destroy(military.gameObject);
 
-            bool back = false;
-            // Jailed is -1 when free, so back is true only when the army was jailed or just
+            bool wasCleared = false;
+            // Jailed is -1 when free, so wasCleared is true only when the army was jailed or just
             // released (0 or above), or a disorder was active.
             if (Factions.Instance.Military.Jailed > -1)
             {
                 Factions.Instance.Military.Jailed = 0; // у военных сидеть не за что
-                back = true;
+                wasCleared = true;
             }
             if (Factions.Instance.Military.ActiveDisorder != null)
             {
                 Factions.Instance.Military.ActiveDisorder = null;
-                back = true;
+                wasCleared = true;
             }
 
             // Military reputation after the takeover: 3 if anything was cleared above, otherwise
             // 5.
-            Factions.Instance.Military.Reputation = back ? 3 : 5;
+            Factions.Instance.Military.Reputation = wasCleared ? 3 : 5;
             military = new GameObject("WarMilitary").AddComponent<WarReport>();
             military.transform.parent = _table.transform;
             military.transform.localPosition = position;
             military.transform.Translate(0f, 0f, -0.1f);
-            military.Create(Factions.Instance.Military, Palette.Millitary);
+            military.Create(Factions.Instance.Military, Palette.Military);
             _table[3] = military;
 
             target = new ActionTransformTarget(military.transform, true);
             float delay = 0.5f;
-            foreach (var a in military.Items)
+            foreach (var item in military.Items)
             {
                 // delay is increased before each use, so the items drop at 0.6s, 0.7s, 0.8s and so
                 // on.
-                Animations.DropDown(a, delay += DELAY, () => 
+                Animations.DropDown(item, delay += DELAY, () => 
                     {
                         SceneController.Instance.AudioManager.PlaySfx("Audio/SFX/ui_x_appear", true);
                     });
@@ -430,7 +430,7 @@ public class ReportControl : KGUI
 
     }
 
-    private void CheckOverflow(int maxRep, int faction)
+    private void CheckOverflow(int maxRep, int row)
     {
         // Below REPUTATION_MAX_TWICE nothing happens. Otherwise the continue button is turned off
         // again so the player cannot leave before the revolution dialog.
@@ -438,9 +438,9 @@ public class ReportControl : KGUI
             return;
 
         _continueButton.State = KButton.KButtonState.Disabled;
-        _table[faction].SetInput(false);
+        _table[row].SetInput(false);
 
-        _table[faction].BlowItUp(() =>
+        _table[row].BlowItUp(() =>
         {
             SceneController.Instance.DialogsPool.ShowDialog(RevolutionDialog.Show(true, RevolutionReason.TooPowerfullFaction));
         });
@@ -883,9 +883,9 @@ public class ReputationTutorial : TalkCloud
 
         stack.Sort();
 
-        TalkCloud t = Create(parent, stack, localPosition, "Atlases/Gameplay/Gameplay", "Cloud", Palette.Darkness, true, false, true, true, tk2dBaseSprite.Anchor.UpperLeft);
-        t.AnimateIn();
-        return t;
+        TalkCloud cloud = Create(parent, stack, localPosition, "Atlases/Gameplay/Gameplay", "Cloud", Palette.Darkness, true, false, true, true, tk2dBaseSprite.Anchor.UpperLeft);
+        cloud.AnimateIn();
+        return cloud;
     }
 
 }

@@ -153,21 +153,21 @@ public class ResultButtons: KGUI
 
 		if(!_fbOnly){
 	        // The share row sits mirrored above, at y = +67.
-	        var y = new Vector3(0, (_menuButton.Size.y + Y_SOCIAL_MARGIN) * 0.5f);
+	        var sharePosition = new Vector3(0, (_menuButton.Size.y + Y_SOCIAL_MARGIN) * 0.5f);
 
 	        if (VkController.Visibility)
 	        {
-	            _vkButton.transform.localPosition = y;
+	            _vkButton.transform.localPosition = sharePosition;
 	            // VK is centred, with Facebook and Twitter at x = ∓(114 + 12) = ∓126.
-	            _facebookButton.transform.localPosition = new Vector3(-_vkButton.Size.x - X_SOCIAL_MARGIN, y.y, y.z);
-	            _twitterButton.transform.localPosition = new Vector3(_vkButton.Size.x + X_SOCIAL_MARGIN, y.y, y.z);
+	            _facebookButton.transform.localPosition = new Vector3(-_vkButton.Size.x - X_SOCIAL_MARGIN, sharePosition.y, sharePosition.z);
+	            _twitterButton.transform.localPosition = new Vector3(_vkButton.Size.x + X_SOCIAL_MARGIN, sharePosition.y, sharePosition.z);
 	        }
 	        else
 	        {
 	            _vkButton.gameObject.SetActive(false);
 	            // Without VK the two remaining buttons close up to x = ∓63.
-	            _facebookButton.transform.localPosition = new Vector3((_facebookButton.Size.x + X_SOCIAL_MARGIN) * -0.5f, y.y, y.z);
-	            _twitterButton.transform.localPosition = new Vector3((_twitterButton.Size.x + X_SOCIAL_MARGIN) * 0.5f, y.y, y.z);
+	            _facebookButton.transform.localPosition = new Vector3((_facebookButton.Size.x + X_SOCIAL_MARGIN) * -0.5f, sharePosition.y, sharePosition.z);
+	            _twitterButton.transform.localPosition = new Vector3((_twitterButton.Size.x + X_SOCIAL_MARGIN) * 0.5f, sharePosition.y, sharePosition.z);
 	        }
 		}else{
 			_facebookButton.transform.localPosition = new Vector3(0,(_menuButton.Size.y + Y_SOCIAL_MARGIN) * 0.5f);
@@ -216,21 +216,21 @@ public class ResultButtons: KGUI
     }
 
     /// <summary>
-    /// t is the start slot. Each button begins at a random time between timeStep*t and timeStep*t +
-    /// 0.3. The post-increment in the upper bound moves Menu and Again one slot later each.
-    /// Example: timeStep 0.1, t = 9 gives share 0.9–1.2, Menu 1.0–1.3, Again 1.1–1.4.
+    /// Each button begins at a random time between timeStep*startSlot and timeStep*startSlot + 0.3.
+    /// The post-increment in the upper bound moves Menu and Again one slot later each.
+    /// Example: timeStep 0.1, startSlot = 9 gives share 0.9–1.2, Menu 1.0–1.3, Again 1.1–1.4.
     /// </summary>
-    public void AnimateIn(float timeStep, int t)
+    public void AnimateIn(float timeStep, int startSlot)
     {
 		if(	!_fbOnly){
-	        Animations.HorizontalFlipIn(_twitterButton, UnityEngine.Random.Range(timeStep * t, timeStep * t + 0.3f));
-	        Animations.HorizontalFlipIn(_vkButton, UnityEngine.Random.Range(timeStep * t, timeStep * t + 0.3f));
+	        Animations.HorizontalFlipIn(_twitterButton, UnityEngine.Random.Range(timeStep * startSlot, timeStep * startSlot + 0.3f));
+	        Animations.HorizontalFlipIn(_vkButton, UnityEngine.Random.Range(timeStep * startSlot, timeStep * startSlot + 0.3f));
 		}
-        Animations.HorizontalFlipIn(_facebookButton, UnityEngine.Random.Range(timeStep * t, timeStep * t++ + 0.3f));	
+        Animations.HorizontalFlipIn(_facebookButton, UnityEngine.Random.Range(timeStep * startSlot, timeStep * startSlot++ + 0.3f));	
 
-        Animations.HorizontalFlipIn(_menuButton, UnityEngine.Random.Range(timeStep * t, timeStep * t++ + 0.3f));
+        Animations.HorizontalFlipIn(_menuButton, UnityEngine.Random.Range(timeStep * startSlot, timeStep * startSlot++ + 0.3f));
         // Touch input is turned back on only when Again, the last button, finishes flipping in.
-        Animations.HorizontalFlipIn(_againButton, UnityEngine.Random.Range(timeStep * t, timeStep * t++ + 0.3f), ()=>{
+        Animations.HorizontalFlipIn(_againButton, UnityEngine.Random.Range(timeStep * startSlot, timeStep * startSlot++ + 0.3f), ()=>{
             SceneController.Instance.TouchEnabled = true;
         });
     }

@@ -37,14 +37,14 @@ public class ResultControl: KGUI
             _elements.transform.Translate(0, 0, -2);
             for (int i = 0; i < Gameplay.Instance.Marks.Count; i++)
             {
-                var et = new GameObject("Element" + i.ToString()).AddComponent<TextTile>();
-                et.Text = LangLibrary.GetText(Gameplay.Instance.Marks[i]);
-                et.Color = Color.black;
-                et.FontPath = "Fonts/Myrad/Myrad30data";
-                et.Formatting = true;
-                et.Width = (int)(Help.ScreenSize.x * 0.8f);
-                et.Load();
-                _elements.AddChild(et);
+                var tile = new GameObject("Element" + i.ToString()).AddComponent<TextTile>();
+                tile.Text = LangLibrary.GetText(Gameplay.Instance.Marks[i]);
+                tile.Color = Color.black;
+                tile.FontPath = "Fonts/Myrad/Myrad30data";
+                tile.Formatting = true;
+                tile.Width = (int)(Help.ScreenSize.x * 0.8f);
+                tile.Load();
+                _elements.AddChild(tile);
             }
             _elements.Sort();
             _panel.AddChild(_elements);
@@ -79,8 +79,7 @@ public class ResultControl: KGUI
         // Must follow _panel.Sort(), since it reads laid-out sizes and position. The capture spans
         // the screen width with a 2 px inset per side. Its height is the header, plus the notes
         // background, margin and two panel offsets when notes exist.
-        var screenshotRect = new Rect(2, _panel.transform.position.y + (_buttons.Size.y + _share.Size.y + _panel.Offset - _result.Size.y + (_elements != null ? _elements.VerticalMargin - _elementsBack.Size.y - _elements.VerticalMargin - _panel.Offset * 2 : 0)) * 0.5f, Help.ScreenSize.x - 4, _result.Size.y + (_elements != null ? _elementsBack.Size.y + _elements.VerticalMargin + _panel.Offset * 2 : 0));
-        _buttons.ScreenshotRect = screenshotRect;
+        _buttons.ScreenshotRect = new Rect(2, _panel.transform.position.y + (_buttons.Size.y + _share.Size.y + _panel.Offset - _result.Size.y + (_elements != null ? _elements.VerticalMargin - _elementsBack.Size.y - _elements.VerticalMargin - _panel.Offset * 2 : 0)) * 0.5f, Help.ScreenSize.x - 4, _result.Size.y + (_elements != null ? _elementsBack.Size.y + _elements.VerticalMargin + _panel.Offset * 2 : 0));
         base.Load();
 
         AnimateIn();
@@ -130,7 +129,7 @@ public class ResultControl: KGUI
             new ActionMeshRendererTarget(_elementsBack.renderer as MeshRenderer).RunAction(
                 new ActionSequence(new ActionDelay(timeStep * startTime), new ActionColorTo(new Color(_elementsBack.Color.r, _elementsBack.Color.g, _elementsBack.Color.b, 1), 0.3f))
             );
-            for (int i = 0; i < _elements.ChildsCount; i++)
+            for (int i = 0; i < _elements.ChildCount; i++)
             {
                 Animations.HorizontalFlipIn(_elements.GetChild(i), timeStep * (startTime),null);
                 startTime++;
@@ -140,13 +139,13 @@ public class ResultControl: KGUI
         Animations.HorizontalFlipIn(_share, timeStep * (startTime++), ()=>{
 
             var recordUser = FBController.SelfUserData;
-            var lUser = FBController.LeaderUserData;
+            var leaderUser = FBController.LeaderUserData;
 
             // The record holder is whoever has the higher Score. A tie or a missing leader keeps
             // the player. With no picture, the crown goes on the player's own icon.
-            if (lUser != null && lUser.Score > recordUser.Score)
+            if (leaderUser != null && leaderUser.Score > recordUser.Score)
             {
-                recordUser = lUser;
+                recordUser = leaderUser;
             }
             
             if (recordUser.Picture != null)

@@ -66,14 +66,14 @@ public class RevolutionDialog : Dialog {
 	}
 	
 	public static RevolutionDialog Show(bool playSfx, RevolutionReason reason, Action callBack = null) {
-		RevolutionDialog com = new GameObject("RevolutionMessage").AddComponent<RevolutionDialog>();
-		com._playSfx = playSfx;
-		com._reason = reason;
-		com._callBack = callBack;
+		RevolutionDialog dialog = new GameObject("RevolutionMessage").AddComponent<RevolutionDialog>();
+		dialog._playSfx = playSfx;
+		dialog._reason = reason;
+		dialog._callBack = callBack;
 		
-		com.Load();		
+		dialog.Load();		
 		
-		return com;
+		return dialog;
 	}
 	
 	//--

@@ -6,7 +6,7 @@ public class SceneTranslator
     public AsyncOperation SceneLoading;
     public GameObject OldScene;
     public GameObject NewScene;
-    public bool OperationCompete;
+    public bool OperationComplete;
 
     /// <summary>
     /// Overrides must call this once their animation ends, or the switch never completes.
@@ -15,6 +15,6 @@ public class SceneTranslator
     {
         GameObject.Destroy(OldScene);
         SceneLoading = null;
-        OperationCompete = true;
+        OperationComplete = true;
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Switches screens: loads the named scene additively, hands the current and the new root to the
-/// translator and keeps touch off until the translator reports OperationCompete. Only one switch
+/// translator and keeps touch off until the translator reports OperationComplete. Only one switch
 /// runs at a time.
 /// </summary>
 public class SceneTranslatorManager
@@ -69,7 +69,7 @@ public class SceneTranslatorManager
         yield return null;
 
         _translator.AnimateTranslation();
-        while (!_translator.OperationCompete)
+        while (!_translator.OperationComplete)
         {
             yield return null;
         }

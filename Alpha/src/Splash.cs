@@ -138,9 +138,9 @@ public class Splash : KGUI {
     }
 
     private void LoadNextQuestion(Target target) {
-        QuestionControl qc = new GameObject("Question").AddComponent<QuestionControl>();
-        qc.transform.parent = Gameplay.Instance.transform;
-        qc.Load(target);
+        QuestionControl question = new GameObject("Question").AddComponent<QuestionControl>();
+        question.transform.parent = Gameplay.Instance.transform;
+        question.Load(target);
     }
 
     /// <summary>

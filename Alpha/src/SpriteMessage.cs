@@ -72,7 +72,7 @@ public class SpriteMessage : SimpleMessage {
 	protected override void YesPressed(object sender, EventArgs e) {
 		if (_page < _pages.Length - 1) {
 			_page++;
-			Animations.HorizontslFlip(_text, () => _text.Text = _pages[_page]);
+			Animations.HorizontalFlip(_text, () => _text.Text = _pages[_page]);
 		}
 		else {
 			base.YesPressed(sender, e);

@@ -11,18 +11,18 @@ public class StackPanel : KGUI {
     public float ZOffset;
     public int VerticalMargin;
     
-    private List<KGUI> _childs;
+    private List<KGUI> _children;
     
     private void Awake() {
-        _childs = new List<KGUI>();
+        _children = new List<KGUI>();
     }
 
-    public int ChildsCount {
-        get { return _childs.Count; }
+    public int ChildCount {
+        get { return _children.Count; }
     }
     
     public void AddChild(KGUI control) {
-        _childs.Add(control);
+        _children.Add(control);
         
         // Children are reset to the panel origin; Sort moves them to their places.
         control.transform.parent = transform;
@@ -33,33 +33,33 @@ public class StackPanel : KGUI {
 
     public KGUI GetChild(int i) {
         // An index past the end gives null.
-        return i < _childs.Count ? _childs[i] : null;
+        return i < _children.Count ? _children[i] : null;
     }
     
     /// <summary>
     /// Children are only forgotten, not detached or destroyed.
     /// </summary>
     public void Clear() {
-        _childs.Clear();
+        _children.Clear();
     }
     
     public void Sort() {
-        if (_childs.Count <= 1)
+        if (_children.Count <= 1)
 			return;
-        if (_childs.Count == 2) {
+        if (_children.Count == 2) {
             // Translate adds to the current position, so this case is laid out once. Example:
             // heights 100 and 60 with Offset 20 put the first child 40 up and the second 60 down,
             // leaving a 20 gap.
-            _childs[0].transform.Translate( 0.0f, (_childs[1].Size.y + Offset) * 0.5f, 0.0f);
-            _childs[1].transform.Translate( 0.0f, (_childs[0].Size.y + Offset) * -0.5f, ZOffset);
+            _children[0].transform.Translate( 0.0f, (_children[1].Size.y + Offset) * 0.5f, 0.0f);
+            _children[1].transform.Translate( 0.0f, (_children[0].Size.y + Offset) * -0.5f, ZOffset);
 		} else {
-            _childs[0].transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+            _children[0].transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
             // The first child's top edge sits VerticalMargin below the panel's top edge. Each
             // later child goes Offset below the previous one, with z stepping by ZOffset per
             // index.
-            _childs[0].transform.Translate( 0.0f, (Size.y - _childs[0].Size.y) * 0.5f - VerticalMargin, 0.0f);
-            for (int i = 1; i < _childs.Count; i++) {
-                _childs[i].transform.localPosition = new Vector3(0.0f, _childs[i - 1].transform.localPosition.y - (_childs[i - 1].Size.y + _childs[i].Size.y) * 0.5f - Offset, ZOffset * i);
+            _children[0].transform.Translate( 0.0f, (Size.y - _children[0].Size.y) * 0.5f - VerticalMargin, 0.0f);
+            for (int i = 1; i < _children.Count; i++) {
+                _children[i].transform.localPosition = new Vector3(0.0f, _children[i - 1].transform.localPosition.y - (_children[i - 1].Size.y + _children[i].Size.y) * 0.5f - Offset, ZOffset * i);
             }
 		}
     }
@@ -74,23 +74,23 @@ public class StackPanel : KGUI {
     /// </summary>
     public override Vector3 Size {
         get {
-			if (_childs.Count == 0)
+			if (_children.Count == 0)
 				return new Vector3(0.0f, 0.0f, 0.0f);
 			
             float maxWidth = -1.0f;
             float totalHeight = 0.0f;
-            for (int i = 0; i < _childs.Count; i++) {
+            for (int i = 0; i < _children.Count; i++) {
                 if (i == 0) {
-                    maxWidth = _childs[i].Size.x;
+                    maxWidth = _children[i].Size.x;
                 } else {
-                    maxWidth = Mathf.Max( _childs[i].Size.x, maxWidth);
+                    maxWidth = Mathf.Max( _children[i].Size.x, maxWidth);
                     totalHeight += Offset;
                 }
-                totalHeight += _childs[i].Size.y;
+                totalHeight += _children[i].Size.y;
             }
 			
             if (maxWidth == -1.0f)
-                maxWidth = _childs[0].Size.x;
+                maxWidth = _children[0].Size.x;
             return new Vector3(maxWidth, totalHeight + VerticalMargin * 2, 0.0f);
         }
     }

@@ -80,12 +80,12 @@ public class Statistic
         // Items are placed 35% of the screen width left of centre.
         _line = Help.TargetScreenSize.x * -0.35f;
         _content = new GameObject("Content");
-        var complitedAchievements = 0;
+        var completedAchievements = 0;
         foreach (var achievement in Player.RealPlayer.Achievements.All)
         {
             if (achievement.Value.IsGained)
             {
-                complitedAchievements++;
+                completedAchievements++;
             }
         }
         
@@ -100,7 +100,7 @@ public class Statistic
         LoadItem("Plots", LangLibrary.GetText("Stats.PlotsRemoved"),
             Player.RealPlayer.PlotsRemoved.ToString());
         LoadItem("Achievements", LangLibrary.GetText("Stats.AchievementsGained"),
-            string.Format("{0} / {1}", complitedAchievements, Player.RealPlayer.Achievements.All.Count));
+            string.Format("{0} / {1}", completedAchievements, Player.RealPlayer.Achievements.All.Count));
         LoadItem("YesAnswers", LangLibrary.GetText("Stats.Yes"),
             Player.RealPlayer.YesAnswers.ToString());
         LoadItem("NoAnswers", LangLibrary.GetText("Stats.No"),
@@ -186,17 +186,17 @@ public class Statistic
     /// </summary>
     private TitledCounter LoadItem(string name, string title, string value)
     {
-        var sc = new GameObject(name).AddComponent<TitledCounter>();
-        sc.TextColor = AssemblySettings.Instance.IsFree 
+        var counter = new GameObject(name).AddComponent<TitledCounter>();
+        counter.TextColor = AssemblySettings.Instance.IsFree 
             ? Palette.Red 
             : Color.white;
-        sc.TitleText = title;
-        sc.Load();
-        sc.Text = value;
-        sc.transform.parent = _content.transform;
-        sc.transform.localPosition = new Vector3(_line, _offset + (sc.Size.y + OFFSET) * -.5f, 0f);
-        _offset -= sc.Size.y + OFFSET;
-        return sc;
+        counter.TitleText = title;
+        counter.Load();
+        counter.Text = value;
+        counter.transform.parent = _content.transform;
+        counter.transform.localPosition = new Vector3(_line, _offset + (counter.Size.y + OFFSET) * -.5f, 0f);
+        _offset -= counter.Size.y + OFFSET;
+        return counter;
     }
 
     private void Update()

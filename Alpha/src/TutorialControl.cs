@@ -202,7 +202,7 @@ public class TutorialControl : KGUI
         _man.RunAction(new ActionSequence(
             new ActionEaseElasticOut(
                 new ActionScaleTo(new Vector3(1, 1, 1), 0.5f), 0.7853982f), 
-            new ActionCallFunc(delegate (IActionTarget fu)
+            new ActionCallFunc(delegate (IActionTarget target)
             {
                 Cloud.AnimateIn();
             })
@@ -211,14 +211,14 @@ public class TutorialControl : KGUI
 
     public void Destroy()
     {
-        _destroying = true;;
+        _destroying = true;
         Cloud.Destroy(delegate
         {
             _man.RunAction(new ActionSequence(
                 new ActionDelay(0.3f),
                 new ActionEaseElasticIn(
                     new ActionScaleTo(new Vector3(0, 0, 0), 0.5f), -0.7853982f), 
-                new ActionCallFunc(delegate(IActionTarget fu)
+                new ActionCallFunc(delegate(IActionTarget target)
                 {
                     Destroy(gameObject);
                 })

@@ -40,7 +40,7 @@ public class TutorialHand : KSprite
         RunAction(new ActionSequence(
             new ActionEaseElasticOut(
                 new ActionScaleTo(new Vector3(1, 1, 1), 0.5f), 0.7853982f), 
-            new ActionCallFunc(delegate (IActionTarget f)
+            new ActionCallFunc(delegate (IActionTarget target)
             {
                 RunAction(new ActionRepeatForever(new ActionSequence(
                     new ActionEaseExponentialOut(new ActionPositionBy(

@@ -97,28 +97,28 @@ public class UIModalDialog : UnityObject
         _showAction = new VisibleActionScalePage(0.4f, resolution / 2,1.4f);
         _hideAction = new VisibleActionScalePage(0.4f, resolution / 2, 1.4f);
 
-        BoxCollider bc = gameObject.AddComponent<BoxCollider>();
-		bc.size = new Vector3(resolution.x, resolution.y, 0.1f);
-		bc.isTrigger = true;
+        BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
+		boxCollider.size = new Vector3(resolution.x, resolution.y, 0.1f);
+		boxCollider.isTrigger = true;
         gameObject.AddComponent<TapGesture>();
 
         _shade = new GameObject("Shade");
 	    _shade.AddComponent<MeshFilter>().sharedMesh = RuntimeTools.CreateFullScreenMesh();
-	    MeshRenderer mr = _shade.AddComponent<MeshRenderer>();
-	    mr.sharedMaterial = RuntimeTools.ShadeMaterial;
-	    mr.castShadows = false;
-	    mr.receiveShadows = false;
-	    mr.sortingLayerName = UIModalDialog.SortingLayerName;
+	    MeshRenderer shadeRenderer = _shade.AddComponent<MeshRenderer>();
+	    shadeRenderer.sharedMaterial = RuntimeTools.ShadeMaterial;
+	    shadeRenderer.castShadows = false;
+	    shadeRenderer.receiveShadows = false;
+	    shadeRenderer.sortingLayerName = UIModalDialog.SortingLayerName;
 	    // Order -1 in the modal layer draws the shade behind the dialog content. The Background
 	    // group keeps it from being scaled or moved, so it only fades.
-	    mr.sortingOrder = -1;
-	    mr.transform.parent = transform;
-        ActionTargets.Add(new ActionMeshRendererTarget(mr, false), VisibleActionTargetGroups.Background);
-        BoxCollider2D bc2 = _shade.AddComponent<BoxCollider2D>();
-        bc2.size = new Vector2(resolution.x, resolution.y);
-        bc2.isTrigger = true;
-        Untouchable ut = _shade.AddComponent<Untouchable>();
-        ut.DiscardTouch = true;
+	    shadeRenderer.sortingOrder = -1;
+	    shadeRenderer.transform.parent = transform;
+        ActionTargets.Add(new ActionMeshRendererTarget(shadeRenderer, false), VisibleActionTargetGroups.Background);
+        BoxCollider2D shadeCollider = _shade.AddComponent<BoxCollider2D>();
+        shadeCollider.size = new Vector2(resolution.x, resolution.y);
+        shadeCollider.isTrigger = true;
+        Untouchable untouchable = _shade.AddComponent<Untouchable>();
+        untouchable.DiscardTouch = true;
     }
     #endregion
 

@@ -8,9 +8,9 @@ public class UnityObject : MonoBehaviour
 	{
 		get
 		{
-			// The cast forces Unity's overloaded equality, so a destroyed Transform counts as null
-			// and is fetched again.
-			if ((UnityEngine.Object)_transform == (UnityEngine.Object)null)
+			// Unity's overloaded equality makes a destroyed Transform count as null, so it is
+			// fetched again.
+			if (_transform == null)
 				_transform = base.transform;
 			return this._transform;
 		}

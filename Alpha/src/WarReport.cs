@@ -3,15 +3,15 @@ using UnityEngine;
 
 public class WarReport : FactionReport
 {
-    protected override Color _flipColor
+    protected override Color FlipColor
     {
         get
         {
-            return Palette.Millitary;
+            return Palette.Military;
         }
     }
     
-    protected override Color _positiveColor
+    protected override Color PositiveColor
     {
         get
         {
@@ -23,7 +23,7 @@ public class WarReport : FactionReport
     {
         // A negative offset makes neighbouring markers overlap by 5 units.
         _offset = -5;
-        base.Create(faction, Palette.Millitary, isPassion);            
+        base.Create(faction, Palette.Military, isPassion);            
         
         // White markers fill the empty slots up to 10; reputation 7 draws slots 7, 8 and 9.
         for (var i = faction.Reputation; i < 10; i++)
@@ -41,21 +41,21 @@ public class WarReport : FactionReport
         CreateStatusIcon("WarIcon", GlobalEvents.Instance.War.FirstTurn == Player.RealPlayer.Turns);
     }
 
-    protected override KGUI CreateCross(int num, Color color, bool isGold = false, bool live = false)
+    protected override KGUI CreateCross(int index, Color color, bool isGold = false, bool live = false)
     {
-        var c = new GameObject("W").AddComponent<KSprite>();
-        c.transform.parent = _xPanel.transform;
-        c.CollectionPath = "Atlases/Gameplay/Gameplay";
-        c.SpritePath = "WarWeapon";
+        var marker = new GameObject("W").AddComponent<KSprite>();
+        marker.transform.parent = _xPanel.transform;
+        marker.CollectionPath = "Atlases/Gameplay/Gameplay";
+        marker.SpritePath = "WarWeapon";
         // Teal is shown as red on this panel.
-        c.Color = color == Palette.Teal ? Palette.Red : color;
-        c.Load();
-        Items.Add(c);
+        marker.Color = color == Palette.Teal ? Palette.Red : color;
+        marker.Load();
+        Items.Add(marker);
 
         // The first regular marker's size sets the spacing of every later marker, including the
         // gold row.
-        if (num == 0 && !isGold)
-            _xSize = c.Size;
+        if (index == 0 && !isGold)
+            _xSize = marker.Size;
 
         if (isGold)
         {
@@ -67,24 +67,24 @@ public class WarReport : FactionReport
                     // slot 9 would. With width 40, offset -5 and reputation 23, the step is 315/12
                     // = 26.25.
                     var offset = (_xSize.x + _offset) * 9 / (_faction.Reputation - 10 - 1) - _xSize.x;
-                    c.transform.localPosition = new Vector3(num * (_xSize.x + offset), -_xSize.y - _offset * 0.5f, 0);
+                    marker.transform.localPosition = new Vector3(index * (_xSize.x + offset), -_xSize.y - _offset * 0.5f, 0);
                 }
                 else
                 {
                     // The live marker is pinned to the slot 9 position.
-                    c.transform.localPosition = new Vector3(9 * (_xSize.x + _offset), -_xSize.y - _offset * 0.5f, 0);
+                    marker.transform.localPosition = new Vector3(9 * (_xSize.x + _offset), -_xSize.y - _offset * 0.5f, 0);
                 }
             }
             else
             {
-                c.transform.localPosition = new Vector3(num * (_xSize.x + _offset), -_xSize.y - _offset * 0.5f, 0);
+                marker.transform.localPosition = new Vector3(index * (_xSize.x + _offset), -_xSize.y - _offset * 0.5f, 0);
             }
         }
         else
         {
-            c.transform.localPosition = new Vector3(num * (_xSize.x + _offset), 0, 0);
+            marker.transform.localPosition = new Vector3(index * (_xSize.x + _offset), 0, 0);
         }
         
-        return c;
+        return marker;
     }
 }

@@ -54,7 +54,7 @@ public class Achievement {
 		set { _caption = value; }
 	}
 	
-	public string Desctiption {
+	public string Description {
 		get { return _description; }
 		set { _description = value; }
 	}
@@ -196,8 +196,7 @@ public class AchievementsCollection {
 		if (_inProgress)
 			throw new System.Exception("Can't declare achievement when synchronization in progress");
 		
-		Achievement a = FindAchievement(achv.Id);
-		if (a != null)
+		if (FindAchievement(achv.Id) != null)
 			throw new System.Exception( string.Format("Achievement '{0}' already exists", achv.Id) );
 
 		_achievements.Add(achv.Id, achv);

@@ -115,15 +115,15 @@ namespace Alpha
 
 		private static bool IsDestroyed(IActionTarget target)
 		{
-			UnityEngine.Object obj = target as UnityEngine.Object;
+			UnityEngine.Object engineObject = target as UnityEngine.Object;
 			ActionTransformTarget wrapper = target as ActionTransformTarget;
 			if (wrapper != null) {
-				obj = wrapper.Transform;
+				engineObject = wrapper.Transform;
 			}
 
 			// A destroyed engine object compares equal to null, while a null reference means the
 			// target is not an engine object at all.
-			return !ReferenceEquals(obj, null) && obj == null;
+			return !ReferenceEquals(engineObject, null) && engineObject == null;
 		}
 	}
 }

@@ -5,10 +5,10 @@ namespace Alpha
 		private tk2dBaseSprite _target;
 		private bool _transformScale;
 
-		public ActionTk2dBaseSpriteTarget(tk2dBaseSprite t, bool transformScale = false, bool local = true) :
-			base(t.transform, local)
+		public ActionTk2dBaseSpriteTarget(tk2dBaseSprite sprite, bool transformScale = false, bool local = true) :
+			base(sprite.transform, local)
 		{
-			_target = t;
+			_target = sprite;
 			_transformScale = transformScale;
 		}
 

@@ -7,9 +7,9 @@ namespace Alpha
 		private tk2dTextMesh _target;
 		private bool _transformScale;
 		
-		public ActionTk2dTextMeshTarget( tk2dTextMesh t, bool transformScale = true, bool local = true ) : base( t.transform, local ) 
+		public ActionTk2dTextMeshTarget( tk2dTextMesh textMesh, bool transformScale = true, bool local = true ) : base( textMesh.transform, local ) 
 		{
-			_target 		= t;
+			_target 		= textMesh;
 			_transformScale = transformScale;
 		}
 		

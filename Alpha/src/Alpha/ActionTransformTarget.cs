@@ -13,9 +13,9 @@ namespace Alpha
 		private bool _local;
 		private Color _color = Color.white;
 
-		public ActionTransformTarget(Transform t, bool local = false)
+		public ActionTransformTarget(Transform transform, bool local = false)
 		{
-			_transform = t;
+			_transform = transform;
 			_local = local;
 		}
 

@@ -122,11 +122,11 @@ namespace Alpha
 			this.Achievements.Serialize(this._dataRoot.GetNode("Achievements", true));
 			this.Leaderboards.Serialize(this._dataRoot.GetNode("Leaderboards", true));
 			QuestManager.Instance.SaveProgress();
-			string path;
-			string path2;
-			string path3;
-			this.GetFilenames(filename, out path, out path2, out path3);
-			FileStream fileStream = File.Create(path3);
+			string currentPath;
+			string oldPath;
+			string tempPath;
+			this.GetFilenames(filename, out currentPath, out oldPath, out tempPath);
+			FileStream fileStream = File.Create(tempPath);
 			if (fileStream == null)
 			{
 				return;
@@ -136,19 +136,19 @@ namespace Alpha
 			binaryWriter.Write(1);
 			this._dataRoot.SaveToStream(binaryWriter);
 			binaryWriter.Close();
-			if (File.Exists(path))
+			if (File.Exists(currentPath))
 			{
 				// File.Move throws if the destination exists, so the previous backup is deleted
 				// first.
-				if (File.Exists(path2))
+				if (File.Exists(oldPath))
 				{
-					File.Delete(path2);
+					File.Delete(oldPath);
 				}
-				File.Move(path, path2);
+				File.Move(currentPath, oldPath);
 			}
 			// Between the move above and this one, only the _old file exists. LoadFromFile falls
 			// back to it for that case.
-			File.Move(path3, path);
+			File.Move(tempPath, currentPath);
 			this.dirty = false;
 		}
 
@@ -158,29 +158,29 @@ namespace Alpha
 			{
 				return;
 			}
-			string path;
-			string text;
-			string text2;
-			this.GetFilenames(filename, out path, out text, out text2);
+			string currentPath;
+			string oldPath;
+			string tempPath;
+			this.GetFilenames(filename, out currentPath, out oldPath, out tempPath);
 			FileStream fileStream = null;
 			// The current file is preferred and _old is the fallback. The _tmp file is never read.
 			// If neither exists, the tree stays empty, every getter returns its default, and the
 			// profile still counts as loaded.
-			if (File.Exists(path))
+			if (File.Exists(currentPath))
 			{
-				fileStream = File.OpenRead(path);
+				fileStream = File.OpenRead(currentPath);
 			}
-			else if (File.Exists(text))
+			else if (File.Exists(oldPath))
 			{
-				fileStream = File.OpenRead(text);
+				fileStream = File.OpenRead(oldPath);
 			}
 			if (fileStream != null)
 			{
 				BinaryReader binaryReader = new BinaryReader(fileStream);
-				int num = binaryReader.ReadInt32();
+				int header = binaryReader.ReadInt32();
 				// A header below 1 returns before _isLoaded is set, so SaveToFile keeps refusing
 				// and does not overwrite that file.
-				if (num < 1)
+				if (header < 1)
 				{
 					fileStream.Close();
 					return;
@@ -202,14 +202,14 @@ namespace Alpha
 			{
 				return;
 			}
-			string path;
-			string path2;
-			string path3;
-			this.GetFilenames(filename, out path, out path2, out path3);
+			string currentPath;
+			string oldPath;
+			string tempPath;
+			this.GetFilenames(filename, out currentPath, out oldPath, out tempPath);
 			// All three names are removed. File.Delete does not throw when a file is missing.
-			File.Delete(path);
-			File.Delete(path2);
-			File.Delete(path3);
+			File.Delete(currentPath);
+			File.Delete(oldPath);
+			File.Delete(tempPath);
 		}
 
 		public void Synchronize()
@@ -273,9 +273,9 @@ namespace Alpha
                     // and to TotalMoneySpend. Increases add nothing.
                     if (this._money > value)
                     {
-                        int num = this._money - value;
-                        this.MoneySpend += num;
-                        this.TotalMoneySpend += num;
+                        int spent = this._money - value;
+                        this.MoneySpend += spent;
+                        this.TotalMoneySpend += spent;
                     }
                     this._money = value;
                     this.DataRoot.SetInt32("Player.Money", value, true);
@@ -739,12 +739,12 @@ namespace Alpha
 		{
 			get
 			{
-				int num = 0;
+				int total = 0;
 				foreach (Faction faction in Factions.Instance.All)
 				{
-					num += this.GetTotalAudienceCount(faction);
+					total += this.GetTotalAudienceCount(faction);
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -763,12 +763,12 @@ namespace Alpha
 		{
 			get
 			{
-				int num = 0;
+				int total = 0;
 				foreach (Faction faction in Factions.Instance.All)
 				{
-					num += this.GetGoldCount(faction);
+					total += this.GetGoldCount(faction);
 				}
-				return num;
+				return total;
 			}
 		}
 

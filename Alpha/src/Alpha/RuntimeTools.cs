@@ -165,8 +165,8 @@ namespace Alpha
 
 		static public tk2dFontData LoadFontData(string path, bool throwException=true)
 		{
-			tk2dFontData colData = Resources.Load<tk2dFontData>(path);
-			if (colData == null)
+			tk2dFontData fontData = Resources.Load<tk2dFontData>(path);
+			if (fontData == null)
 			{
 				Debug.LogError(String.Format("Font '{0}' is not found", path));
 				if(throwException)
@@ -174,7 +174,7 @@ namespace Alpha
 					throw new FileNotFoundException(String.Format("Font '{0}' is not found", path));
 				}
 			}
-			return colData;
+			return fontData;
 		}
 
 		static public tk2dSpriteAttachPoint CreateSpriteAttachPoints(tk2dSprite sprite, float z, float dz = 0f)

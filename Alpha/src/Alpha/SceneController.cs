@@ -292,7 +292,7 @@ namespace Alpha
 		/// Visits root objects only. It skips this controller, objects hidden in the hierarchy, the
 		/// given exclusions and the plugin objects listed by name.
 		/// </summary>
-		public void ForEachRootGameObject(ICollection<GameObject> exlusions, ForEachRootGameObjectDelegate proc)
+		public void ForEachRootGameObject(ICollection<GameObject> exclusions, ForEachRootGameObjectDelegate proc)
 		{
 			string[] SYSTEM_NAMES =  {  "prime[31]", 
 										"VungleManager", 
@@ -307,14 +307,14 @@ namespace Alpha
 
 			foreach(var sceneObject in sceneObjects)
 			{
-				Transform t = (Transform)sceneObject;
+				Transform t = sceneObject;
 
 				if(t != null &&
 				   t.parent == null &&
 				   t != this.transform &&
 				   (t.gameObject.hideFlags & HideFlags.HideInHierarchy) == 0)
 				{
-					if(exlusions != null && exlusions.Contains(t.gameObject))
+					if(exclusions != null && exclusions.Contains(t.gameObject))
 					{
 						continue;
 					}
@@ -329,10 +329,10 @@ namespace Alpha
 			}
 		}
 
-		public void DestroyAllObjects(ICollection<GameObject> exlusions)
+		public void DestroyAllObjects(ICollection<GameObject> exclusions)
 		{
 			// Destroying a root also destroys its children.
-			ForEachRootGameObject(exlusions, GameObject.DestroyImmediate);
+			ForEachRootGameObject(exclusions, GameObject.DestroyImmediate);
 
 		}
 
@@ -426,10 +426,10 @@ namespace Alpha
 			if(_modalDialogs.Count != 0)
 			{
 				md.gameObject.SetActive(false);
-				var _prev = _modalDialogs[_modalDialogs.Count-1];
-				_prev.InternalHide(delegate (object sender, EventArgs args) 
+				var previous = _modalDialogs[_modalDialogs.Count-1];
+				previous.InternalHide(delegate (object sender, EventArgs args) 
 				                         { 
-					_prev.gameObject.SetActive(false); 
+					previous.gameObject.SetActive(false); 
 					md.gameObject.SetActive(true);
 					md.ShowModal(resultCallback);
 					_modalDialogs.Add(md); });
@@ -444,10 +444,10 @@ namespace Alpha
 		#region Network
 		public void HttpRequest(string url, Action<WWW> callback)
 		{
-			StartCoroutine (_HttpRequest (url, callback));
+			StartCoroutine (HttpRequestCoroutine (url, callback));
 		}
 
-		private IEnumerator _HttpRequest (String url, Action<WWW> callback)
+		private IEnumerator HttpRequestCoroutine (String url, Action<WWW> callback)
 		{
 			WWW req = new WWW(url);
 			yield return req;

@@ -71,7 +71,7 @@ namespace Alpha
 			_texture = null;
 		}
 
-		protected float Velocity
+		protected float Progress
 		{
 			get
 			{

@@ -70,7 +70,7 @@ namespace Alpha
 				
 				case 1: // luminate...
 					// _velocity runs from 1 down to 0 over the duration.
-					v = Velocity;
+					v = Progress;
 					_material.SetFloat("_velocity", 1 - v);
 					if(v >= 1)
 					{
@@ -102,7 +102,7 @@ namespace Alpha
 					else
 					{
 						HideLoadingText();
-						v = Velocity;
+						v = Progress;
 						_material.SetFloat("_velocity", v);
 						if (v >= 1)
 						{

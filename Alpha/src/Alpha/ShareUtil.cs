@@ -48,8 +48,8 @@ namespace Alpha
 			else {
 				// EncodeToPNG needs a CPU-readable texture; the resulting PNG bytes are passed to
 				// the Java side.
-				byte[] buff = tex.EncodeToPNG();
-				_jclass.CallStatic("shareTextAndRawPng", text, buff);
+				byte[] png = tex.EncodeToPNG();
+				_jclass.CallStatic("shareTextAndRawPng", text, png);
             }
 		}
 	}

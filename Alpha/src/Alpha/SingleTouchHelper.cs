@@ -15,7 +15,7 @@ namespace Alpha
         static private int _touchId = -1;
         static private List<UnityEngine.Object> _targets = new List<UnityEngine.Object>();
 
-        static private bool IsContainTouchId(Gesture gesture)
+        static private bool ContainsTouchId(Gesture gesture)
         {
             // does old touch exists?
             foreach (TouchPoint p in gesture.ActiveTouches)
@@ -47,7 +47,7 @@ namespace Alpha
             }
             
             // proceed is old touch exists...
-            if (IsContainTouchId(gesture))
+            if (ContainsTouchId(gesture))
             {
                 // A repeated call adds the target again, and each Release removes one entry.
                 _targets.Add(target);
@@ -65,7 +65,7 @@ namespace Alpha
             }
             
             // proceed is old touch exists...
-            if (gesture != null && IsContainTouchId(gesture))
+            if (gesture != null && ContainsTouchId(gesture))
             {
                 return false;
             }

@@ -25,7 +25,7 @@ namespace Alpha
         private List<VisibleActionTarget> _targetsInProcess;
         private int _actionsCount;
         private bool _interrupted;
-        private bool _suppressAllTouches;
+        private bool _savedTouchEnabled;
         private bool _ignoreTouchSuppressing;
         private EventHandler _callback;
         #endregion
@@ -73,7 +73,7 @@ namespace Alpha
                 OnCallback();  
                 return;
             }
-            bool inFlight = IsRunned;
+            bool inFlight = IsRunning;
 			_targetsInProcess = new List<VisibleActionTarget>();
             // Skipped while a screen transition runs or when opted out. Otherwise the prior
             // TouchEnabled value is saved and restored in FinalizeAction, so touch that was
@@ -82,7 +82,7 @@ namespace Alpha
             _ignoreTouchSuppressing = IgnoreTouchSuppressing || SceneController.Instance.IsScreenTransitionActive;
             if (!_ignoreTouchSuppressing)
             {
-                _suppressAllTouches = SceneController.Instance.TouchEnabled || inFlight && _suppressAllTouches;
+                _savedTouchEnabled = SceneController.Instance.TouchEnabled || inFlight && _savedTouchEnabled;
                 SceneController.Instance.TouchEnabled = false;
             }
 			for (int i = 0; i < targetsCount; i++)
@@ -129,7 +129,7 @@ namespace Alpha
 		public void InterruptAction()
 		{
 			_interrupted = true;
-			if (IsRunned)
+			if (IsRunning)
 				FinalizeAction();
 		}	
 
@@ -233,7 +233,7 @@ namespace Alpha
             _targetsInProcess = null;
             if (!_ignoreTouchSuppressing)
             {
-                SceneController.Instance.TouchEnabled = _suppressAllTouches;
+                SceneController.Instance.TouchEnabled = _savedTouchEnabled;
             }
             OnAnimationFinished(null);
             OnCallback();
@@ -244,7 +244,7 @@ namespace Alpha
         /// <summary>
         /// True from the first tween until FinalizeAction.
         /// </summary>
-        public bool IsRunned
+        public bool IsRunning
         {
             get { return _targetsInProcess != null; }
         }

@@ -100,8 +100,7 @@ namespace Alpha
         protected override ActionInterval MakePositionAction(IActionTarget target, 
             Vector3 from, Vector3 to, VisibleActionTargetGroups group, bool visible) 
         {
-            ActionInterval result;
-            result = new ActionPositionTo(to, _duration);
+            ActionInterval result = new ActionPositionTo(to, _duration);
             // Exponential wins regardless of direction. Back easing overshoots at the end of a
             // show and pulls back at the start of a hide.
             if (EaseMode == EaseModes.Exponental)

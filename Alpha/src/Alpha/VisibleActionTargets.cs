@@ -82,7 +82,7 @@ namespace Alpha
  	            if (target is MonoBehaviour)
  	            {
  	                throw new InvalidOperationException(string.Format("Object already contained ({0})",
- 	                                                                  ((target as MonoBehaviour)).name)); ;
+ 	                                                                  ((target as MonoBehaviour)).name));
  	            }
  	            else
  	            {

@@ -11,8 +11,8 @@ public class Vungle_Android : Vungle {
 	}
 
 	protected override void OnCreateInstance() {
-		using (AndroidJavaClass cls_vungle = new AndroidJavaClass("com.uxlib.uxvungle.Vungle")) {
-			_ptr = cls_vungle.CallStatic<AndroidJavaObject>("getInstance");
+		using (AndroidJavaClass vungleClass = new AndroidJavaClass("com.uxlib.uxvungle.Vungle")) {
+			_ptr = vungleClass.CallStatic<AndroidJavaObject>("getInstance");
 		}
 	}
 	
@@ -106,9 +106,9 @@ public class Vungle_Android : Vungle {
 			
 			// Cleared before the call, so each result is delivered once, and a callback that
 			// starts another ad keeps its new callback.
-			VungleCallback c = _callback;
+			VungleCallback callback = _callback;
 			_callback = null;
-			c(result);
+			callback(result);
 		}
 	}
 }

@@ -251,15 +251,13 @@ namespace Alpha.Bindings
 			// Запрашиваем рекорд для этой локации. Если нет то добавляем сразу
 			InterstitialsRecord rec = GetInterstitialsRecord(location, true);
 
-			AdInterstitialCallback cb;
 			// Marks the show as requested and starts loading; OnCacheInterstitial then calls
 			// ShowInterstitial for this location.
 			if (rec.State == AdAsyncState.Empty)
 			{
 				// В случае, если кэш не загружен, то выставляем маркер того что воспроизведение интерстишела запрошено
 				rec.ShowInvoked = true;
-				cb = callback;
-				AddCallback(location, null, cb);
+				AddCallback(location, null, callback);
 
 				LoadInterstitial(location, null);
 				return;
@@ -269,23 +267,20 @@ namespace Alpha.Bindings
 			if (rec.State == AdAsyncState.Pending)
 			{
 				rec.ShowInvoked = true;
-				cb = callback;
-				AddCallback(location, null, cb);
+				AddCallback(location, null, callback);
 				return;
 			}
 
 			if (rec.State == AdAsyncState.Show)
 			{
-				cb = callback;
-				AddCallback(location, null, cb);
+				AddCallback(location, null, callback);
 				return;
 			}
 
 			// Иначе стартуем показ интерстишела
 
 			rec.ShowInvoked = false;
-			cb = callback;
-			AddCallback(location, null, cb);
+			AddCallback(location, null, callback);
 			ChartboostSDK.Chartboost.showInterstitial(location);
 		}
 
@@ -361,10 +356,10 @@ namespace Alpha.Bindings
 					RemoveInterstitialsRecord(loc);
 				}
 				
-				AdChartboostInterstitialCallbackArgs cb = new AdChartboostInterstitialCallbackArgs(loc, AdErrorCodes.None);
-				cb.IsOpen = true;
+				AdChartboostInterstitialCallbackArgs args = new AdChartboostInterstitialCallbackArgs(loc, AdErrorCodes.None);
+				args.IsOpen = true;
 
-				InvokeCallback(ref rec.ShowCallback, cb);
+				InvokeCallback(ref rec.ShowCallback, args);
 			}
 		}
 

@@ -11,9 +11,7 @@ namespace Alpha.Bindings
 		{
 		    get
 	    	{	
-				ScreenOrientation orientation = ScreenOrientation.Unknown;
-
-				return orientation;
+				return ScreenOrientation.Unknown;
 		    }
 		}
 
@@ -21,9 +19,7 @@ namespace Alpha.Bindings
     	{
     		get
     		{
-			InterfaceIdiom idiom = InterfaceIdiom.Unspecified;
-
-			return idiom;
+			return InterfaceIdiom.Unspecified;
     		}
     	}
 	}

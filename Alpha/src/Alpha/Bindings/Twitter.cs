@@ -12,7 +12,7 @@ namespace Alpha.Bindings
 		private bool _loginOnPost;
 
 		private TwitterCallback _postTweetCallback;
-		private TwitterCallback _loginTweetCallback;
+		private TwitterCallback _loginCallback;
 
 		/// <summary>
 		/// Default constructor
@@ -127,7 +127,7 @@ namespace Alpha.Bindings
 
 			// A stored login callback means a login is pending. A second request gets AlreadyBusy
 			// instead of replacing it.
-			if (_loginTweetCallback != null) {
+			if (_loginCallback != null) {
 				Debug.Log ("Already in progress");
 				if (callback != null) {
 					callback (new TwitterCallbackArgs(TwitterErrorCodes.AlreadyBusy));
@@ -144,7 +144,7 @@ namespace Alpha.Bindings
 
 			// Stored before the NotSupported reply, so a later native login result still reaches
 			// this callback once, through the login handler.
-			_loginTweetCallback = callback;
+			_loginCallback = callback;
 
 			Debug.Log ("Twitter is not supported");
 			if (callback != null) {
@@ -162,7 +162,7 @@ namespace Alpha.Bindings
 				return;
 			}
 
-			_loginTweetCallback = null;
+			_loginCallback = null;
 
 			Debug.Log ("Twitter is not supported");
 		}
@@ -226,18 +226,18 @@ namespace Alpha.Bindings
 
 		private void FHSTwitterUnityBinging_OnLogin(string msg)
 		{
-			if (_loginTweetCallback != null) {
+			if (_loginCallback != null) {
 				// Authorization is read again rather than taken from the message, so here the
 				// result is always Unknown.
 				if (IsAuthorized) {
-					_loginTweetCallback (new TwitterCallbackArgs(TwitterErrorCodes.None));
+					_loginCallback (new TwitterCallbackArgs(TwitterErrorCodes.None));
 				} else {
-					_loginTweetCallback (new TwitterCallbackArgs(TwitterErrorCodes.Unknown));
+					_loginCallback (new TwitterCallbackArgs(TwitterErrorCodes.Unknown));
 				}
 			}
 
 			// Cleared after the call, so the next login is no longer blocked as busy.
-			_loginTweetCallback = null;
+			_loginCallback = null;
 		}
 
 		private void FHSTwitterUnityBinging_OnPostTweet(string msg)

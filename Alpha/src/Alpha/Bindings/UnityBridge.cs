@@ -21,7 +21,7 @@ namespace Alpha.Bindings
 		protected virtual void Awake()
 		{
 			_ptr = CreateUnmanagedObject();
-			LinkUnityBrige();
+			LinkUnityBridge();
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace Alpha.Bindings
 			}
 		}
 
-		public void LinkUnityBrige()
+		public void LinkUnityBridge()
 		{
 		}
 	}

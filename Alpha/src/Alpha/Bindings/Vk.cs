@@ -194,15 +194,15 @@ namespace Alpha.Bindings
 				// The expected format is "code|text", for example "15|Access denied" gives code 15
 				// with text "Access denied". Anything else, including a null message, leaves
 				// Unknown with no message.
-				var ss = msg != null ? msg.Split ('|') : null;
+				var parts = msg != null ? msg.Split ('|') : null;
 				// Exactly two parts are required, so a '|' inside the text makes the whole message
 				// fall back to Unknown.
-				if (ss != null && ss.Length == 2) {
-					int err = 0;
-					if (int.TryParse (ss [0], out err)) {
+				if (parts != null && parts.Length == 2) {
+					int code = 0;
+					if (int.TryParse (parts [0], out code)) {
 						// The parsed number is cast without a range check, so values with no named
 						// code pass through as they are. A zero code counts as success.
-						args = new VkCallbackArgs ((VkErrorCodes)err, ss [1]);
+						args = new VkCallbackArgs ((VkErrorCodes)code, parts [1]);
 					}
 				}
 					

@@ -46,7 +46,7 @@ namespace Alpha.Bindings.LocalNotifications
 
 		public abstract void UnscheduleAllNotifications();
 
-		public abstract Int32 ScheduledNotificatonsCount { get; }
+		public abstract Int32 ScheduledNotificationsCount { get; }
 	
 		public abstract Int32 ApplicationIconBadgeNumber { get; set; }
 	}

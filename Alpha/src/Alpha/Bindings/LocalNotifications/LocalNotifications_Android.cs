@@ -34,8 +34,8 @@ namespace Alpha.Bindings.LocalNotifications
 
             // Milliseconds since the Unix epoch. utc must already be UTC, since its Kind is not
             // converted. One second after the epoch gives 1000.
-            TimeSpan t = utc.Subtract(new DateTime(1970, 1, 1, 0, 0, 0));
-            this.jobject.CallStatic("Schedule", notification.Id, notification.Title, notification.Text, (Int64)t.TotalMilliseconds);
+            TimeSpan sinceEpoch = utc.Subtract(new DateTime(1970, 1, 1, 0, 0, 0));
+            this.jobject.CallStatic("Schedule", notification.Id, notification.Title, notification.Text, (Int64)sinceEpoch.TotalMilliseconds);
 		}
 
 		public override void UnscheduleNotification(String id)
@@ -60,7 +60,7 @@ namespace Alpha.Bindings.LocalNotifications
 		/// <summary>
 		/// Unavailable here: logs an error and returns 0.
 		/// </summary>
-		public override Int32 ScheduledNotificatonsCount
+		public override Int32 ScheduledNotificationsCount
 		{
 			get
 			{

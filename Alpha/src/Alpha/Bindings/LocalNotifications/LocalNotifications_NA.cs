@@ -30,7 +30,7 @@ namespace Alpha.Bindings.LocalNotifications
 		{
 		}
 
-		public override Int32 ScheduledNotificatonsCount
+		public override Int32 ScheduledNotificationsCount
 		{
 			get
 			{
